@@ -10,14 +10,14 @@ public class RankingWindow : MonoBehaviour
     private Canvas canvas;
 
     public Text text_stageName, text_rankingName, text_entryNum, text_name, text_score, text_rank;
-    public Image img_scoreIcon;
+    public UnityEngine.UI.Image img_scoreIcon;
     public Sprite[] sprites_scoreIcon;
     public RankingWindowLine[] line_top, line_my;
 
     public GOEffectFadeOutNormalToThin ef_out;
 
-    public Font font;
-    public static Font fontArial;
+    public UnityEngine.Font font;
+    public static UnityEngine.Font fontArial;
 
     public GameObject ob_top, ob_near;
 

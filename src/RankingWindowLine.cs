@@ -8,9 +8,9 @@ public class RankingWindowLine : MonoBehaviour
     private My.GameData gd;
     private Canvas canvas;
 
-    public Image img_back;
+    public UnityEngine.UI.Image img_back;
     public Text text_rank;
-    public Image img_rankOkan;
+    public UnityEngine.UI.Image img_rankOkan;
     public Sprite[] sprites_okan;
     public Text text_name, text_score;
     public GameObject ob_sub;
@@ -63,9 +63,9 @@ public class RankingWindowLine : MonoBehaviour
         if (setpublic_ok == true)
             return;
         setpublic_ok = true;
-        img_back = transform.FindChild("back").GetComponent<Image>();
+        img_back = transform.FindChild("back").GetComponent<UnityEngine.UI.Image>();
         text_rank = transform.FindChild("Text_rank").GetComponent<Text>();
-        img_rankOkan = transform.FindChild("back_rank").FindChild("okan").GetComponent<Image>();
+        img_rankOkan = transform.FindChild("back_rank").FindChild("okan").GetComponent<UnityEngine.UI.Image>();
         text_name = transform.FindChild("Text_name").GetComponent<Text>();
         text_score = transform.FindChild("Text_score").GetComponent<Text>();
         ob_sub = transform.FindChild("sub").gameObject;

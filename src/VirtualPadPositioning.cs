@@ -148,7 +148,7 @@ public class VirtualPadPositioning : MonoBehaviour {
 			if(!first_landscape){
 				firstSettingOK=false;
 			}
-			first_landscape=false;
+			first_landscape=true;
 			break;
 		}
 		makeDefaultData_c=0.2f;

@@ -8,7 +8,14 @@ namespace UnityEngine.Events
 
     public partial class UnityEvent
     {
-        readonly List<UnityAction> calls = new List<UnityAction>();
+        List<UnityAction> calls = new List<UnityAction>();
+        /// <summary>A copy for a clone: listeners on cloned parts call the clone's own parts.</summary>
+        internal UnityEvent CloneFor(Dictionary<object, object> map)
+        {
+            var c = (UnityEvent)MemberwiseClone();
+            c.calls = calls.ConvertAll(a => a.Target != null && map.TryGetValue(a.Target, out object t) ? (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), t, a.Method) : a);
+            return c;
+        }
         public void AddListener(UnityAction a) { calls.Add(a); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }

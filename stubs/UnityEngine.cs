@@ -36,6 +36,7 @@ namespace UnityEngine
             pressNext.Clear(); releaseNext.Clear(); axes.Clear();
             Quit = false; OpenedUrls.Clear(); Log.Clear();
             Time.time = 0; Time.frameCount = 0;
+            Random.InitState(1);
             EventSystems.EventSystem.current = null;
             PlayerPrefs.values.Clear();
         }
@@ -156,6 +157,7 @@ namespace UnityEngine
                     object v = f.GetValue(o);
                     if (v == null) continue;
                     if (map.TryGetValue(v, out object n)) f.SetValue(o, n);
+                    else if (v is Events.UnityEvent ev) f.SetValue(o, ev.CloneFor(map));
                     else if (v is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
                     {
                         Array c = (Array)a.Clone();

@@ -17,6 +17,10 @@ namespace Player
         public static Scene Build(string saveFolder, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
             Host.Reset();
+            // A new run starts with the game's static input state as a fresh process has it.
+            InputKey.allOff(false);
+            commonCanvas.keys.reset();
+            commonCanvas.keys.reset2();
             Host.Platform = platform;
             Directory.CreateDirectory(saveFolder);
             Host.PersistentDataPath = saveFolder;
@@ -34,6 +38,9 @@ namespace Player
                 t.transform.SetParent(pad.transform);
                 s.Pad.text_soft[i] = t.AddComponent<Text>();
             }
+            PadScene.Build(s.Canvas);
+            PurchasePrefab.Register();
+            RankingPrefabs.Register();
             s.Main = new GameObject("GameMain").AddComponent<GameMain>();
             return s;
         }

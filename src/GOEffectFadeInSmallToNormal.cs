@@ -1,0 +1,21 @@
+/*
+ * 付けた物を 0 から等倍まで大きくして出す. 等倍になったら外れる.
+ */
+using UnityEngine;
+
+public class GOEffectFadeInSmallToNormal : MonoBehaviour
+{
+    public float speed = 1f;
+
+    void Update()
+    {
+        float s = transform.localScale.x + speed * Time.deltaTime;
+        if (s >= 1f)
+        {
+            transform.localScale = Vector3.one;
+            Destroy(this);
+            return;
+        }
+        transform.localScale = new Vector3(s, s, 1f);
+    }
+}

@@ -1,0 +1,139 @@
+/*
+ * The enemy book, laid out like the item book: a paged two-column list of 22 entries over
+ * gd.bookEnemy in its order, where [i][0] is the enemy id and [i][1] how many were defeated
+ * (0 shows question marks), and a detail pane for the highlighted entry with its picture, first
+ * floor and count. Keys move over the list as MenuList says. Callers
+ * keep calling exe until isEnd returns true.
+ */
+public class MenuBookEnemy : HomeSubBase{
+	tips_Doja5_draw tDd=new tips_Doja5_draw();	
+	tips_Doja3_work tDw=new tips_Doja3_work();
+	tips_CLDC1_work tCw=new tips_CLDC1_work();
+
+	Graphics g;
+	EvteDor.MySound s;
+	GameData gd;
+	Keys k;
+	Library l;
+	
+	Image[] img;
+	Image img_num;
+	Image img_enemy;
+	int img_enemy_id=-1;
+	int select_item;
+	int page;
+	int pageMax;
+	
+	bool on=true;
+	
+	public MenuBookEnemy(Graphics g,EvteDor.MySound s,GameData gd,Keys k){
+		this.g=g;
+		this.s=s;
+		this.gd=gd;
+		this.k=k;
+		l=gd.l;
+		
+		string[] img_s={
+			"menu_window",	//0
+			"dic/menu_selectbar2",	//1
+			"menu_page",	//2
+			"dic/menu_item_notice2",//3
+			"menu_numsep"	//4
+		};
+		img=new Image[img_s.Length];
+		for(int i=0;i<img_s.Length;i++){
+			img[i]=tDd.load_image("img/dangeon/menu/"+img_s[i]+".gif");
+		}
+		img_num=tDd.load_image("img/dangeon/num6x7.gif");
+		
+		pageMax=MenuList.getPageMax(gd.bookEnemy.Length);
+		
+		tDw.setSoftLabel(commonCanvas.frame,"戻る","");
+	}
+	
+	public void exe(){
+		if(!on){
+			return;
+		}
+		key();
+		draw();
+		
+		tCw.sleepWait(0);
+	}
+	void end(){
+		tDw.setSoftLabel(commonCanvas.frame,"閉じる","");
+		on=false;
+	}
+	
+	public bool isEnd(){
+		return !on;
+	}
+	
+	void key(){
+		if(k.SOFT1() || k.num1()){
+			end();
+		}
+		
+		MenuList.key(k,s,ref select_item,ref page,pageMax);
+	}
+	
+	//描画
+    public void draw() {
+        tDd.drawImage(g, img[0],0,0);
+        
+        tDd.setColor(g,255,255,255);
+        tDd.drawString(g,"魔物",108,17);
+        
+        //---個数
+        int x=3;
+        int y=14;
+        tDd.drawImageNumSpace(g,img_num,gd.bookEnemyC[0]+gd.bookEnemyC[2],x,y,3);
+        tDd.drawImage(g,img[4],x+18,y);
+        tDd.drawImageNumSpace(g,img_num,gd.bookEnemyC[1]+gd.bookEnemyC[3],x+18+img[4].getWidth(),y,3);
+        
+        //ページ
+        tDd.drawImage(g,img[2],202,43);
+        tDd.drawImageNumSpace(g,img_num,page+1,206,43,2);
+        tDd.drawImageNumSpace(g,img_num,pageMax,222,43,2);
+        
+        if(select_item<11){
+            tDd.drawImage(g,img[1],9,49+12*select_item);
+        }
+        else{
+            tDd.drawImage(g,img[1],120,49+12*(select_item-11));
+        }
+        
+        //魔物リスト
+        tDd.setColor(g,255,255,255);
+        for(int i=0;i<22;i++){
+            int j=i+page*22;
+            if(j>=gd.bookEnemy.Length)break;
+            string id_s="？？？？？？？";
+            if(gd.bookEnemy[j][1]>0){
+                id_s=l.getEnemyS(gd.bookEnemy[j][0],1);
+            }
+            tDd.drawString(g,id_s,9+111*(i/11),60+12*(i%11));
+        }
+        
+        tDd.drawImage(g,img[3],3,180);
+        
+        //詳細
+        int n=select_item+page*22;
+        if(n<gd.bookEnemy.Length && gd.bookEnemy[n][1]>0){
+            int id=gd.bookEnemy[n][0];
+            int c=l.getEnemy(id,24);
+            if(img_enemy_id!=c){
+                img_enemy=tDd.load_image("img/dangeon/c"+c+".gif");
+                img_enemy_id=c;
+            }
+            tDd.drawImage(g,img_enemy,7,185,0,0,32,32);
+            
+            tDd.setColor(g,255,255,255);
+            tDd.drawString(g,l.getEnemyS(id,1),45,197);
+            tDd.drawString(g,"出現"+tCw.space(l.getEnemy(id,5),3)+"F",45,209);
+            tDd.drawString(g,"倒した数"+tCw.space(gd.bookEnemy[n][1],4),45,221);
+        }
+        
+        tDd.unlock(g);
+    }
+}

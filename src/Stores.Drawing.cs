@@ -1,0 +1,5 @@
+/*
+ * The namespace three files name with using; it holds nothing.
+ */
+namespace Stores.Drawing {
+}

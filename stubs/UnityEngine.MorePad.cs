@@ -1,0 +1,25 @@
+// Stand-in for Unity's pointer events (UnityEngine.EventSystems), added for the pad's edit handles:
+// the handler interfaces and the event data a press and a drag carry. The player plays the
+// EventSystem's part and calls the handlers.
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+
+    public partial class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public partial class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        /// <summary>The object under the pointer.</summary>
+        public GameObject pointerEnter { get; set; }
+        /// <summary>Screen position of the pointer.</summary>
+        public Vector2 position { get; set; }
+        /// <summary>Pointer movement since the last event.</summary>
+        public Vector2 delta { get; set; }
+    }
+}
