@@ -3685,7 +3685,7 @@ public class Dangeon : commonMain
                     int hoseP = 100;
                     // A shield whose getItem value 22 matches the enemy's getEnemy value 21 halves
                     // the enemy's power.
-                    if (mc.target[i].equipShield != null && l.getItem(mc.target[i].equipShield, 22) > 0 && l.getEnemy(mc.e_id, 21) == l.getItem(mc.target[i].equipShield, 22))
+                    if (mc.target[i].equipShield != null && l.getEnemy(mc.e_id, 21) == l.getItem(mc.target[i].equipShield, 22))
                     {
                         hoseP = 50;
                     }
@@ -3728,7 +3728,7 @@ public class Dangeon : commonMain
                         n = 0;
                     }
                     int hoseP = 100;
-                    if (mc.target[i].equipShield != null && l.getItem(mc.target[i].equipShield, 22) > 0 && l.getEnemy(mc.e_id, 21) == l.getItem(mc.target[i].equipShield, 22))
+                    if (mc.target[i].equipShield != null && l.getEnemy(mc.e_id, 21) == l.getItem(mc.target[i].equipShield, 22))
                     {
                         hoseP = 50;
                     }

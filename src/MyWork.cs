@@ -1,7 +1,7 @@
 /*
  * Unity-side work helper: random numbers and chances, colours, the platform, short text helpers,
  * loading prefabs, the once-a-day check, button callbacks, and the wallet's storage: Rijndael
- * (256-bit block, CBC) encryption to Base64 text and back, salted SHA-256 digests as hex text,
+ * (256-bit block, CBC, zero padding) encryption to Base64 text and back, salted SHA-256 digests as hex text,
  * files and PlayerPrefs. Used both as a component and with new.
  */
 using System;
@@ -124,7 +124,7 @@ public class MyWork : MonoBehaviour
 
     private static byte[] rijndael(bool encrypt, byte[] data, string key, string iv)
     {
-        PaddedBufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new CbcBlockCipher(new RijndaelEngine(256)));
+        PaddedBufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new CbcBlockCipher(new RijndaelEngine(256)), new ZeroBytePadding());
         cipher.Init(encrypt, new ParametersWithIV(new KeyParameter(Encoding.UTF8.GetBytes(key)), Encoding.UTF8.GetBytes(iv)));
         return cipher.DoFinal(data);
     }

@@ -2,7 +2,7 @@
 // HTTP server that keeps the scores it is sent, per board, and answers from them. Started by the
 // player or a test on 127.0.0.1 and the port given; SimpleRanking finds it through RANKING_URL.
 // The "ddd" check field is encrypted and hashed with the key, IV and salt it is given, the same way
-// the game's MyWork.ango/hash do (Rijndael-256/CBC/PKCS7 + Base64, salted SHA-256 hex).
+// the game's MyWork.ango/hash do (Rijndael-256/CBC/zero padding + Base64, salted SHA-256 hex).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -161,7 +161,7 @@ public class RankingServer
 
 	static string ango(string text, string key, string iv)
 	{
-		var c = new PaddedBufferedBlockCipher(new CbcBlockCipher(new RijndaelEngine(256)), new Pkcs7Padding());
+		var c = new PaddedBufferedBlockCipher(new CbcBlockCipher(new RijndaelEngine(256)), new ZeroBytePadding());
 		c.Init(true, new ParametersWithIV(new KeyParameter(Encoding.UTF8.GetBytes(key)), Encoding.UTF8.GetBytes(iv)));
 		return Convert.ToBase64String(c.DoFinal(Encoding.UTF8.GetBytes(text)));
 	}

@@ -55,8 +55,6 @@ public class HomeTests
 	public void EveryMenuEntryOpensItsScreenAndReturnsAndTitleSaves()
 	{
 		Player.Scene s = Home("menu");
-		Player.PurchasePrefab.Register();
-		Player.RankingPrefabs.Register();
 		for (int i = 0; i < 12; i++)
 		{
 			s.Key(Sel);

@@ -6,6 +6,8 @@
 //   --save DIR        the save folder (persistentDataPath; default ./save)
 //   --platform NAME   a RuntimePlatform name (default WindowsPlayer)
 //   --png FILE        where the last frame goes (default screen.png)
+//   --type F:TEXT     type text at frame F (the password shop reads it)
+//   --ranking-server PORT   run the ranking server stand-in on 127.0.0.1:PORT and point RANKING_URL at it
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +23,7 @@ namespace Player
             var platform = RuntimePlatform.WindowsPlayer;
             var keys = new List<(int, KeyCode)>();
             var pads = new List<(int, int)>();
+            var typed = new List<(int, string)>();
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 string v = args[i + 1];
@@ -32,6 +35,11 @@ namespace Player
                     case "--platform": platform = Enum.Parse<RuntimePlatform>(v); break;
                     case "--key": keys.Add((int.Parse(v.Split(':')[0]), Enum.Parse<KeyCode>(v.Split(':')[1]))); break;
                     case "--pad": pads.Add((int.Parse(v.Split(':')[0]), int.Parse(v.Split(':')[1]))); break;
+                    case "--type": typed.Add((int.Parse(v.Split(':')[0]), v.Substring(v.IndexOf(':') + 1))); break;
+                    case "--ranking-server":
+                        new RankingServer(int.Parse(v), My.GameData.getCakeK(), My.GameData.getCakeF(), My.GameData.getCakeS()).Start();
+                        Environment.SetEnvironmentVariable("RANKING_URL", "http://127.0.0.1:" + v + "/");
+                        break;
                     default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
                 }
             }
@@ -40,6 +48,7 @@ namespace Player
             {
                 foreach (var (at, k) in keys) { if (at == f) Host.Press(k); if (at + 1 == f) Host.Release(k); }
                 foreach (var (at, k) in pads) { if (at == f) scene.Pad.vpadButtonDown(k); if (at + 1 == f) scene.Pad.vpadButtonUp(k); }
+                foreach (var (at, t) in typed) { if (at == f) Host.Type(t); }
                 Host.Frame();
             }
             scene.SavePng(png);
