@@ -83,7 +83,7 @@ public class Angoya : HomeSubBase {
 			{
 				if (str.Length > 0) str = str.Substring(0, str.Length - 1);
 			}
-			else if (c != '\n' && c != '\r' && str.Length < 10)
+			else if (c != '\n' && c != '\r')
 			{
 				str += c;
 			}

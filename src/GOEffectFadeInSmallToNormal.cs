@@ -1,5 +1,5 @@
 /*
- * 付けた物を 0 から等倍まで大きくして出す. 等倍になったら外れる.
+ * Grows the object it is added to from scale 0 to 1, then removes itself.
  */
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 /*
- * 有効にされると、付けた物(CanvasGroup)を 0.2 秒で薄くして消す.
+ * Once enabled, fades the object it sits on (its CanvasGroup) out in 0.2 seconds.
  */
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 /*
- * 付けた物を小さくしていき、なくなったら消す.
+ * Shrinks the object it is added to and destroys it when it is gone.
  */
 using UnityEngine;
 

@@ -89,15 +89,15 @@ public class GameData
 		bookAlchemy = makeBook(l.item);
 		for (int i = 0; i < l.item.Length; i++)
 		{
-			bookItemC[isExtraItem(i) ? 3 : 1]++;
+			bookItemC[isExtraItem(l.item[i]) ? 3 : 1]++;
 			if (tCw.parse(l.item[i][12]) > 0)
 			{
-				bookAlchemyC[isExtraAlchemy(i) ? 3 : 1]++;
+				bookAlchemyC[isExtraAlchemy(l.item[i]) ? 3 : 1]++;
 			}
 		}
 		for (int i = 0; i < l.enemy.Length; i++)
 		{
-			bookEnemyC[isExtraEnemy(i) ? 3 : 1]++;
+			bookEnemyC[isExtraEnemy(l.enemy[i]) ? 3 : 1]++;
 		}
 
 		p = new MapChara(null, this, null);
@@ -121,17 +121,17 @@ public class GameData
 	}
 
 	// 追加ダンジョンの道具・魔物、特殊錬金は図鑑の後ろ半分
-	private bool isExtraItem(int i)
+	private bool isExtraItem(string[] it)
 	{
-		return tCw.parse(l.item[i][4]) == 1;
+		return tCw.parse(it[4]) == 1;
 	}
-	private bool isExtraAlchemy(int i)
+	private bool isExtraAlchemy(string[] it)
 	{
-		return tCw.parse(l.item[i][17]) == 1;
+		return tCw.parse(it[17]) == 1;
 	}
-	private bool isExtraEnemy(int i)
+	private bool isExtraEnemy(string[] e)
 	{
-		return tCw.parse(l.enemy[i][5]) > 200;
+		return tCw.parse(e[5]) > 200;
 	}
 
 	//お金・メダル・スコア------------------
@@ -179,6 +179,19 @@ public class GameData
 		return true;
 	}
 
+	// 鞄と倉庫の間で移す（図鑑には数えない）。入らなければfalse
+	public bool moveItem(Item it)
+	{
+		Item[] from = it.bag == 0 ? item : soko;
+		int i = it.index;
+		if (!(it.bag == 0 ? put(ref soko, sokoMax, it, 1) : put(ref item, itemMax, it, 0)))
+		{
+			return false;
+		}
+		from[i] = null;
+		return true;
+	}
+
 	// 交換屋で鞄や倉庫が広がったら配列も広げる
 	private bool put(ref Item[] a, int max, Item it, int bag)
 	{
@@ -205,7 +218,7 @@ public class GameData
 		int[] b = getBook(bookItem, it.id);
 		if (b[1] == 0)
 		{
-			bookItemC[isExtraItem(indexOf(it.id)) ? 2 : 0]++;
+			bookItemC[isExtraItem(l.getItemData(it.id)) ? 2 : 0]++;
 			firstItem.addElement(it);
 		}
 		b[1]++;
@@ -218,18 +231,6 @@ public class GameData
 				break;
 			}
 		}
-	}
-
-	private int indexOf(int id)
-	{
-		for (int i = 0; i < l.item.Length; i++)
-		{
-			if (tCw.parse(l.item[i][0]) == id)
-			{
-				return i;
-			}
-		}
-		return -1;
 	}
 
 	private int[] getBook(int[][] book, int id)
@@ -407,10 +408,10 @@ public class GameData
 	public void upBookAlchemy(int id)
 	{
 		int[] b = getBook(bookAlchemy, id);
-		int i = indexOf(id);
-		if (b[1] == 0 && tCw.parse(l.item[i][12]) > 0)
+		string[] it = l.getItemData(id);
+		if (b[1] == 0 && tCw.parse(it[12]) > 0)
 		{
-			bookAlchemyC[isExtraAlchemy(i) ? 2 : 0]++;
+			bookAlchemyC[isExtraAlchemy(it) ? 2 : 0]++;
 		}
 		b[1]++;
 	}
@@ -421,13 +422,7 @@ public class GameData
 		int[] b = getBook(bookEnemy, id);
 		if (b[1] == 0)
 		{
-			for (int i = 0; i < l.enemy.Length; i++)
-			{
-				if (tCw.parse(l.enemy[i][0]) == id)
-				{
-					bookEnemyC[isExtraEnemy(i) ? 2 : 0]++;
-				}
-			}
+			bookEnemyC[isExtraEnemy(l.getEnemyData(id)) ? 2 : 0]++;
 		}
 		b[1]++;
 	}

@@ -1,5 +1,5 @@
 /*
- * 倉庫(順位報酬で作られるだけで使われない).
+ * Garage.ItemData: RankingWindow.makeRankResult makes one and never uses it, so both stay empty.
  */
 public class Garage
 {

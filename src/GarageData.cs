@@ -1,5 +1,5 @@
 /*
- * 倉庫のデータ(順位報酬で作られるだけで使われない).
+ * GarageData: RankingWindow.makeRankResult makes one and never uses it, so it stays empty.
  */
 public class GarageData
 {

@@ -1,5 +1,5 @@
 /*
- * OKだけのお知らせ窓. Prefabs/InfoWindow(MyWindowCtr)を parent の下に出す.
+ * A notice with only an OK button: the Prefabs/InfoWindow popup (MyWindowCtr) under parent.
  */
 using UnityEngine;
 

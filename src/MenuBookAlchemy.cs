@@ -17,7 +17,6 @@ public class MenuBookAlchemy : HomeSubBase{
 	Library l;
 	
 	Image[] img;
-	Image img_num;
 	//1はレシピ選択
 	int mode;
 	Item recipe;
@@ -54,18 +53,7 @@ public class MenuBookAlchemy : HomeSubBase{
 	}
 	
 	void init(){
-		string[] img_s={
-			"menu_window",	//0
-			"dic/menu_selectbar2",	//1
-			"menu_page",	//2
-			"dic/menu_item_notice2",//3
-			"menu_numsep"	//4
-		};
-		img=new Image[img_s.Length];
-		for(int i=0;i<img_s.Length;i++){
-			img[i]=tDd.load_image("img/dangeon/menu/"+img_s[i]+".gif");
-		}
-		img_num=tDd.load_image("img/dangeon/num6x7.gif");
+		img=MenuList.loadImage();
 		
 		//素材のある行がレシピ
 		Vector v=new Vector();
@@ -126,29 +114,7 @@ public class MenuBookAlchemy : HomeSubBase{
 	
 	//描画
     public void draw() {
-        tDd.drawImage(g, img[0],0,0);
-        
-        tDd.setColor(g,255,255,255);
-        tDd.drawString(g,"錬金",108,17);
-        
-        //---個数
-        int x=3;
-        int y=14;
-        tDd.drawImageNumSpace(g,img_num,gd.bookAlchemyC[0]+gd.bookAlchemyC[2],x,y,3);
-        tDd.drawImage(g,img[4],x+18,y);
-        tDd.drawImageNumSpace(g,img_num,gd.bookAlchemyC[1]+gd.bookAlchemyC[3],x+18+img[4].getWidth(),y,3);
-        
-        //ページ
-        tDd.drawImage(g,img[2],202,43);
-        tDd.drawImageNumSpace(g,img_num,page+1,206,43,2);
-        tDd.drawImageNumSpace(g,img_num,pageMax,222,43,2);
-        
-        if(select_item<11){
-            tDd.drawImage(g,img[1],9,49+12*select_item);
-        }
-        else{
-            tDd.drawImage(g,img[1],120,49+12*(select_item-11));
-        }
+        MenuList.draw(g,img,"錬金",gd.bookAlchemyC[0]+gd.bookAlchemyC[2],gd.bookAlchemyC[1]+gd.bookAlchemyC[3],page,pageMax,select_item);
         
         //レシピリスト
         tDd.setColor(g,255,255,255);
@@ -162,12 +128,9 @@ public class MenuBookAlchemy : HomeSubBase{
             tDd.drawString(g,id_s,9+111*(i/11),60+12*(i%11));
         }
         
-        tDd.drawImage(g,img[3],3,180);
-        
         //詳細 素材と作成数
         int n=select_item+page*22;
         if(n<book.Length && gd.getBookAlchemy(book[n].id,1)>0){
-            tDd.setColor(g,255,255,255);
             for(int i=0;i<5;i++){
                 int id=l.getItem(book[n],12+i);
                 if(id==0)break;

@@ -17,7 +17,6 @@ public class MenuBookEnemy : HomeSubBase{
 	Library l;
 	
 	Image[] img;
-	Image img_num;
 	Image img_enemy;
 	int img_enemy_id=-1;
 	int select_item;
@@ -33,18 +32,7 @@ public class MenuBookEnemy : HomeSubBase{
 		this.k=k;
 		l=gd.l;
 		
-		string[] img_s={
-			"menu_window",	//0
-			"dic/menu_selectbar2",	//1
-			"menu_page",	//2
-			"dic/menu_item_notice2",//3
-			"menu_numsep"	//4
-		};
-		img=new Image[img_s.Length];
-		for(int i=0;i<img_s.Length;i++){
-			img[i]=tDd.load_image("img/dangeon/menu/"+img_s[i]+".gif");
-		}
-		img_num=tDd.load_image("img/dangeon/num6x7.gif");
+		img=MenuList.loadImage();
 		
 		pageMax=MenuList.getPageMax(gd.bookEnemy.Length);
 		
@@ -79,29 +67,7 @@ public class MenuBookEnemy : HomeSubBase{
 	
 	//描画
     public void draw() {
-        tDd.drawImage(g, img[0],0,0);
-        
-        tDd.setColor(g,255,255,255);
-        tDd.drawString(g,"魔物",108,17);
-        
-        //---個数
-        int x=3;
-        int y=14;
-        tDd.drawImageNumSpace(g,img_num,gd.bookEnemyC[0]+gd.bookEnemyC[2],x,y,3);
-        tDd.drawImage(g,img[4],x+18,y);
-        tDd.drawImageNumSpace(g,img_num,gd.bookEnemyC[1]+gd.bookEnemyC[3],x+18+img[4].getWidth(),y,3);
-        
-        //ページ
-        tDd.drawImage(g,img[2],202,43);
-        tDd.drawImageNumSpace(g,img_num,page+1,206,43,2);
-        tDd.drawImageNumSpace(g,img_num,pageMax,222,43,2);
-        
-        if(select_item<11){
-            tDd.drawImage(g,img[1],9,49+12*select_item);
-        }
-        else{
-            tDd.drawImage(g,img[1],120,49+12*(select_item-11));
-        }
+        MenuList.draw(g,img,"魔物",gd.bookEnemyC[0]+gd.bookEnemyC[2],gd.bookEnemyC[1]+gd.bookEnemyC[3],page,pageMax,select_item);
         
         //魔物リスト
         tDd.setColor(g,255,255,255);
@@ -115,8 +81,6 @@ public class MenuBookEnemy : HomeSubBase{
             tDd.drawString(g,id_s,9+111*(i/11),60+12*(i%11));
         }
         
-        tDd.drawImage(g,img[3],3,180);
-        
         //詳細
         int n=select_item+page*22;
         if(n<gd.bookEnemy.Length && gd.bookEnemy[n][1]>0){
@@ -127,8 +91,6 @@ public class MenuBookEnemy : HomeSubBase{
                 img_enemy_id=c;
             }
             tDd.drawImage(g,img_enemy,7,185,0,0,32,32);
-            
-            tDd.setColor(g,255,255,255);
             tDd.drawString(g,l.getEnemyS(id,1),45,197);
             tDd.drawString(g,"出現"+tCw.space(l.getEnemy(id,5),3)+"F",45,209);
             tDd.drawString(g,"倒した数"+tCw.space(gd.bookEnemy[n][1],4),45,221);

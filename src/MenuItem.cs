@@ -26,7 +26,7 @@ public class MenuItem : HomeSubBase{
 	Item sozai;
 	
 	Image[] img;
-	Image img_num;
+	Image[] img2;
 	int select_area;
 	int select_sort;	//0:鞄 1:倉庫
 	int select_item;
@@ -79,21 +79,16 @@ public class MenuItem : HomeSubBase{
 	}
 	
 	void init(){
+		img=MenuList.loadImage();
 		string[] img_s={
-			"menu_window",	//0
-			"dic/menu_selectbar2",	//1
-			"menu_page",	//2
-			"item/menu_item_icon_base",	//3
-			"item/menu_item_icon_base_select",	//4
-			"dic/menu_item_notice2",//5
-			"gold",	//6
-			"menu_numsep"	//7
+			"item/menu_item_icon_base",	//0
+			"item/menu_item_icon_base_select",	//1
+			"gold"	//2
 		};
-		img=new Image[img_s.Length];
+		img2=new Image[img_s.Length];
 		for(int i=0;i<img_s.Length;i++){
-			img[i]=tDd.load_image("img/dangeon/menu/"+img_s[i]+".gif");
+			img2[i]=tDd.load_image("img/dangeon/menu/"+img_s[i]+".gif");
 		}
-		img_num=tDd.load_image("img/dangeon/num6x7.gif");
 		
 		string softL="戻る";
 		if(mode==2){
@@ -236,7 +231,7 @@ public class MenuItem : HomeSubBase{
 			string name=l.getItemS(command_item,1);
 			if(select_command==0){
 				s.se(0);
-				if(!move(command_item)){
+				if(!gd.moveItem(command_item)){
 					mes((command_item.bag==0 ? "倉庫" : "鞄")+"がいっぱいだ！");
 				}
 				else if(command_item.bag==0){
@@ -253,79 +248,29 @@ public class MenuItem : HomeSubBase{
 		}
 	}
 	
-	//鞄と倉庫の間で移す。入らなければfalse
-	bool move(Item item){
-		int bag=1-item.bag;
-		Item[] a=gd.item;
-		int max=gd.itemMax;
-		if(bag==1){
-			a=gd.soko;
-			max=gd.sokoMax;
-		}
-		//交換屋で広がった分
-		if(a.Length<max){
-			System.Array.Resize(ref a,max);
-			if(bag==0)gd.item=a;
-			else gd.soko=a;
-		}
-		for(int i=0;i<a.Length;i++){
-			if(a[i]==null){
-				gd.removeItem(item);
-				a[i]=item;
-				item.bag=bag;
-				item.setIndex(i);
-				return true;
-			}
-		}
-		return false;
-	}
-	
 	//描画
     public void draw() {
         Item[] list=getList();
         
-        tDd.drawImage(g, img[0],0,0);
-        
-        tDd.setColor(g,255,255,255);
-        tDd.drawString(g,"道具",108,17);
-        
-        //---個数
-        int x=3;
-        int y=14;
         int max=gd.itemMax;
         if(select_sort==1)max=gd.sokoMax;
-        tDd.drawImageNumSpace(g,img_num,list.Length,x,y,3);
-        tDd.drawImage(g,img[7],x+18,y);
-        tDd.drawImageNumSpace(g,img_num,max,x+18+img[7].getWidth(),y,3);
+        MenuList.draw(g,img,"道具",list.Length,max,page[select_sort],MenuList.getPageMax(list.Length),select_area==1 ? select_item : -1);
         
         //---鞄・倉庫ボタン
         string[] sort_s={"鞄","倉庫"};
-        y=22;
+        int x;
+        int y=22;
         for(int i=0;i<2;i++){
             if(mode==0 && i==1)break;
-            x=3+(1+img[3].getWidth())*i;
+            x=3+(1+img2[0].getWidth())*i;
             if(select_sort==i){
-                tDd.drawImage(g,img[4],x,y);
+                tDd.drawImage(g,img2[1],x,y);
             }
             else{
-                tDd.drawImage(g,img[3],x,y);
+                tDd.drawImage(g,img2[0],x,y);
             }
             tDd.setColor(g,255,255,255);
-            tDd.drawString(g,sort_s[i],x+(img[3].getWidth()-12*sort_s[i].Length)/2,y+(img[3].getHeight()+12)/2);
-        }
-        
-        //ページ
-        tDd.drawImage(g,img[2],202,43);
-        tDd.drawImageNumSpace(g,img_num,page[select_sort]+1,206,43,2);
-        tDd.drawImageNumSpace(g,img_num,MenuList.getPageMax(list.Length),222,43,2);
-        
-        if(select_area==1){
-            if(select_item<11){
-                tDd.drawImage(g,img[1],9,49+12*select_item);
-            }
-            else{
-                tDd.drawImage(g,img[1],120,49+12*(select_item-11));
-            }
+            tDd.drawString(g,sort_s[i],x+(img2[0].getWidth()-12*sort_s[i].Length)/2,y+(img2[0].getHeight()+12)/2);
         }
         
         //道具リスト 錬金で選んだものは灰色
@@ -338,8 +283,6 @@ public class MenuItem : HomeSubBase{
             }
             tDd.drawString(g,l.getItemS(list[j],1)+"Lv"+list[j].lv,9+111*(i/11),60+12*(i%11));
         }
-        
-        tDd.drawImage(g,img[5],3,180);
         
         //詳細
         int n=select_item+page[select_sort]*22;
@@ -361,8 +304,8 @@ public class MenuItem : HomeSubBase{
             tDd.drawString(g,setumei[0],x,y+12);
             tDd.drawString(g,setumei[1],x,y+24);
             tDd.drawString(g,"売値",x,y+36);
-            tDd.drawImage(g,img[6],x+30,y+36-12+4);
-            tDd.drawImageNumSpace(g,img_num,l.getItem(item,8),x+30+12,y+36-12+4,7);
+            tDd.drawImage(g,img2[2],x+30,y+36-12+4);
+            tDd.drawImageNumSpace(g,img[5],l.getItem(item,8),x+30+12,y+36-12+4,7);
         }
         
         //コマンド

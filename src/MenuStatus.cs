@@ -1,6 +1,6 @@
 /// <summary>
 /// The player's status, opened from the in-dungeon menu: name, level, HP and SP, the fighting
-/// values (力 守 魔 探), the sword, shield and glove worn and the skills with their SP cost, all
+/// values (力 守 魔 探), the sword, shield and glove worn and the learned skills with their SP cost, all
 /// read from gd.p each frame. SOFT1 or Select closes it.
 /// </summary>
 public class MenuStatus : HomeSubBase {
@@ -93,15 +93,10 @@ public class MenuStatus : HomeSubBase {
 			tDd.drawString(g,kind[a]+"："+str,x,y+56+14*a);
 		}
 
-		//スキル 左右2列、攻撃と盗む・探索は表にない
+		//覚えた技 3列。先頭の攻撃と盗む・探索は表にない
 		tDd.drawImage(g,img[1],3,180);
-		if(p.skill != null) {
-			for(int a=0; a<p.skill.Length && a<6; a++) {
-				string str = "攻撃";
-				if(p.skill[a] == 2) str = "盗む・探索";
-				else if(p.skill[a] >= 10) str = l.getSkillS(p.skill[a],1)+" SP"+l.getSkill(p.skill[a],4);
-				tDd.drawString(g,str,7+113*(a/3),197+12*(a%3));
-			}
+		for(int a=2; a<p.skill.Length; a++) {
+			tDd.drawString(g,l.getSkillS(p.skill[a],1)+" SP"+l.getSkill(p.skill[a],4),7+77*((a-2)/3),197+12*((a-2)%3));
 		}
 
 		tDd.unlock(g);

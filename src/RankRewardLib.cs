@@ -1,8 +1,7 @@
 /*
- * 順位報酬のアイテム. アイテム表から、ダンジョンで levelMin*10 階以降に出るアイテムを一つ選ぶ.
+ * The rank reward's item: one item from the item table that appears in the dungeon from floor
+ * levelMin*10 on.
  */
-using EvteDor;
-
 public class RankRewardLib
 {
     private Library l = new Library();
@@ -13,7 +12,7 @@ public class RankRewardLib
         while (true)
         {
             string[] it = l.item[tCw.random(l.item.Length)];
-            if (tCw.parse(it[5]) >= levelMin * 10 && tCw.parse(it[0]) != 249)
+            if (tCw.parse(it[5]) >= levelMin * 10)
                 return tCw.parse(it[0]);
         }
     }

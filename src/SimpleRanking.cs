@@ -1,7 +1,8 @@
 /*
- * ネットランキングの通信. ランキングサーバ(RANKING_URL、既定はこの機械の http://127.0.0.1:18080/)へ
- * HTTPで送り、返事(Json)を毎フレーム checkEnd で待つ. 初回は名前を入力して登録し、
- * ユーザIDとパスを sd に残す.
+ * The net ranking client: sends to the ranking server over HTTP (the address is the setting
+ * RANKING_URL, by default this machine's http://127.0.0.1:18080/) and is polled each frame through
+ * checkEnd until the reply (a Json) is in. The first use registers the player's name and keeps the
+ * user id and pass in sd.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,7 +47,6 @@ public class SimpleRanking
 
     private void send(string cmd, Dictionary<string, string> para)
     {
-        down = null;
         task = post(getURL() + cmd, para);
     }
 

@@ -1,6 +1,6 @@
 /*
- * ネットランキングの記録(SaveData.rankData). 登録名、順位報酬の日付、ランキングごとの順位・スコア・
- * 受け取った上位と自分付近の行.
+ * The net ranking's record (SaveData.rankData): the registered name, the rank reward's dates, and per
+ * ranking the rank, score, entry count and the top and near-rank rows last received.
  */
 using System;
 

@@ -201,6 +201,9 @@ public class GameDataTests
 		gd.upBookAlchemy(125);
 		Assert.Equal(1, gd.bookAlchemyC[0]);
 		Assert.Equal(2, gd.getBookAlchemy(125, 1));
+		gd.upBookEnemy(114);
+		gd.upBookEnemy(114);
+		Assert.Equal(new[] { 0, 1 }, new[] { gd.bookEnemyC[0], gd.bookEnemyC[2] });
 	}
 
 	[Fact]

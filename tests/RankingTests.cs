@@ -197,7 +197,6 @@ public class RankingTests : IDisposable
 			for (int i = 0; i < 50; i++)
 			{
 				int id = lib.getReward(level);
-				Assert.NotEqual(249, id);
 				Assert.True(l.getItem(id, 5) >= level * 10);
 				Assert.Equal(l.getItemS(id, 1), lib.getName(id));
 			}

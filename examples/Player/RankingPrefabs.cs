@@ -11,7 +11,7 @@ namespace Player
         public static void Register()
         {
             Host.RegisterPrefab("Prefabs/Ranking", Ranking());
-            Host.RegisterPrefab("Prefabs/nowloading", Part("nowloading", null, typeof(Text)));
+            Host.RegisterPrefab("Prefabs/nowloading", Part("nowloading", null));
             Host.RegisterPrefab("Prefabs/InfoWindow", InfoWindow());
         }
 
