@@ -139,7 +139,6 @@ public class GameData
 	{
 		gold += x;
 		if (gold > 99999999) gold = 99999999;
-		if (gold < 0) gold = 0;
 	}
 
 	// メダルは財布(MyMedal)と同じ数にする

@@ -96,7 +96,6 @@ public class MapChara
 		// 新しい階：強化魔法と歩きは引き継がない
 		this.d = d;
 		on_scroll = false;
-		setSkill();
 		helpP = 100;
 		helpG = 100;
 		helpM = 100;
@@ -476,13 +475,13 @@ public class MapChara
 	public void actionAttack()
 	{
 		action = 1;
-		action_c = Etc.getFrameIncrement(10);
+		action_c = 10;
 	}
 
 	public void actionMagic()
 	{
 		action = 2;
-		action_c = Etc.getFrameIncrement(10);
+		action_c = 10;
 	}
 
 	public bool actionEnd()
@@ -656,11 +655,11 @@ public class MapChara
 			{
 				ac = 0;
 				acNum = 0;
-				if (skillID >= 10)
+				d.buttleStart(index);
+				if (skillID >= 10 && d.stop)
 				{
 					useSp();
 				}
-				d.buttleStart(index);
 				return;
 			}
 		}

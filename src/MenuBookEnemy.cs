@@ -17,8 +17,6 @@ public class MenuBookEnemy : HomeSubBase{
 	Library l;
 	
 	Image[] img;
-	Image img_enemy;
-	int img_enemy_id=-1;
 	int select_item;
 	int page;
 	int pageMax;
@@ -86,11 +84,7 @@ public class MenuBookEnemy : HomeSubBase{
         if(n<gd.bookEnemy.Length && gd.bookEnemy[n][1]>0){
             int id=gd.bookEnemy[n][0];
             int c=l.getEnemy(id,24);
-            if(img_enemy_id!=c){
-                img_enemy=tDd.load_image("img/dangeon/c"+c+".gif");
-                img_enemy_id=c;
-            }
-            tDd.drawImage(g,img_enemy,7,185,0,0,32,32);
+            tDd.drawImage(g,tDd.load_image("img/dangeon/c"+c+".gif"),7,185,0,0,32,32);
             tDd.drawString(g,l.getEnemyS(id,1),45,197);
             tDd.drawString(g,"出現"+tCw.space(l.getEnemy(id,5),3)+"F",45,209);
             tDd.drawString(g,"倒した数"+tCw.space(gd.bookEnemy[n][1],4),45,221);

@@ -245,6 +245,7 @@ public class MenuItem : HomeSubBase{
 				s.se(3);
 				mes(name+"を売った！"+sellBag(gd,l,command_item)+"ゴールド入手！");
 			}
+			page[select_sort]=System.Math.Min(page[select_sort],MenuList.getPageMax(getList().Length)-1);
 		}
 	}
 	

@@ -26,14 +26,7 @@ public class MenuStatus : HomeSubBase {
 		this.k = k;
 		l = gd.l;
 
-		string [] name = { 
-			"dangeon/menu/menu_window",
-			"dangeon/menu/dic/menu_item_notice2",
-		};
-		img = new Image[name.Length];
-		for (int a=0; a<name.Length; a++) {
-			img[a] = tDd.load_image("img/"+name[a]+".gif");
-		}
+		img = MenuList.loadImage();
 
 		tDw.setSoftLabel(commonCanvas.frame,"戻る","");
 	}
@@ -94,7 +87,7 @@ public class MenuStatus : HomeSubBase {
 		}
 
 		//覚えた技 3列。先頭の攻撃と盗む・探索は表にない
-		tDd.drawImage(g,img[1],3,180);
+		tDd.drawImage(g,img[3],3,180);
 		for(int a=2; a<p.skill.Length; a++) {
 			tDd.drawString(g,l.getSkillS(p.skill[a],1)+" SP"+l.getSkill(p.skill[a],4),7+77*((a-2)/3),197+12*((a-2)%3));
 		}

@@ -31,14 +31,7 @@ public class MenuSupply : HomeSubBase {
 		this.k = k;
 		l = gd.l;
 
-		string [] name = { 
-			"dangeon/menu/menu_window",
-			"dangeon/menu/dic/menu_item_notice2",
-		};
-		img = new Image[name.Length];
-		for (int a=0; a<name.Length; a++) {
-			img[a] = tDd.load_image("img/"+name[a]+".gif");
-		}
+		img = MenuList.loadImage();
 
 		tDw.setSoftLabel(commonCanvas.frame,"戻る","削除");
 	}
@@ -117,7 +110,7 @@ public class MenuSupply : HomeSubBase {
 			tDd.drawString(g,(a+1)+"．"+str,12,60+12*a);
 		}
 
-		tDd.drawImage(g,img[1],3,180);
+		tDd.drawImage(g,img[3],3,180);
 		int x = 7;
 		int y = 197;
 		if(gd.supply[select] != 0) {

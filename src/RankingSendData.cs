@@ -11,7 +11,7 @@ public class RankingSendData
 	public int op_score, op_f, op_lv, op_kill, op_time, op_over;
 	public int change;
 	// 遊んだ時間をここから数える
-	public DateTime time_start = DateTime.MinValue;
+	public DateTime time_start;
 
 	public static RankingSendData getRankingSendData()
 	{

@@ -18,11 +18,7 @@ public class tips_Doja5_draw : tips_Doja4_draw {
 	 * 数字を描く  digitsは0〜9を横に並べた画像  xは左端
 	 */
 	public void drawImageNum(Graphics g, Image digits, int num, int x, int y) {
-		String s = "" + num;
-		int w = digits.getWidth() / 10;
-		for (int i = 0; i < s.Length; i++) {
-			drawImage(g, digits, x + w * i, y, w * (s[i] - '0'), 0, w, digits.getHeight());
-		}
+		drawImageNumScale(g, digits, num, x, y, 1f);
 	}
 
 	/**

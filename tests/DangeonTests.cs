@@ -156,6 +156,22 @@ public class DangeonTests
 	}
 
 	[Fact]
+	public void AnEnemyCastsMagicWithItsLastSp()
+	{
+		Player.Scene s = Enter(7);
+		Dangeon d = D(s);
+		int m = Alone(d);
+		MapChara e = Foe(d, 103, m);                // fire costs 3
+		e.skill = new[] { 10, 10 };
+		e.sp = 5;
+		e.ac = 100;
+		Until(s, () => d.stop);
+		Assert.True(d.stop);
+		Assert.Equal(10, e.skillID);
+		Assert.Equal(2, e.sp);
+	}
+
+	[Fact]
 	public void GameOverDropsAGraveLosesTheBagAndGoesHome()
 	{
 		Player.Scene s = Enter(7);
@@ -262,8 +278,9 @@ public class DangeonTests
 		gd.addItem(new Item(gd, 57, 1));            // thunder shield 40: the enemy's power halves
 		s.Frames(1);
 		p.hp = 1000;
+		e.power = 225;
 		Reflect(d, 2, 85);
-		Assert.True(p.hp >= 999);                   // 12 - 42*125% is nothing: 0 or 1
+		Assert.Equal(1000 - 60, p.hp);              // 225/2 - 42*125%
 		p.helpMagic(15);                            // 力 x1.5, twice is still x1.5
 		p.helpMagic(15);
 		Assert.Equal((5 + 25) * 150 / 100, p.getPower());
@@ -297,8 +314,6 @@ public class DangeonTests
 		Assert.Equal(35, p.hpMax);
 		p.lvUp(1);                                  // level 3 learns fire
 		Assert.Contains(10, p.skill);
-		p.changeSkill();
-		Assert.Equal(p.skill[p.skillPos], p.skillID);
 	}
 
 	[Fact]

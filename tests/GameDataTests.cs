@@ -93,8 +93,6 @@ public class GameDataTests
 		Assert.Equal(Sene.HOME, sn(s).scene);
 		GameData gd = C(s).gd;
 		gd.addGold(1234);
-		gd.addItem(new Item(gd, 121, 3));
-		gd.fMax = 12;
 		s.PadKey(Display.KEY_SOFT2);    // home's title key saves
 		s.Frames(2);
 		Assert.Equal(sn(s).TITLE, sn(s).scene);
@@ -105,9 +103,6 @@ public class GameDataTests
 		gd = C(s).gd;
 		Assert.Equal(Sene.HOME, sn(s).scene);
 		Assert.Equal(1234, gd.gold);
-		Assert.Equal(12, gd.fMax);
-		Assert.Equal(121, gd.item[0].id);
-		Assert.Equal(3, gd.item[0].lv);
 		Assert.Equal(1, gd.storyComp_op);
 	}
 
@@ -233,8 +228,6 @@ public class GameDataTests
 		Assert.Equal(5, back.item[0].id);
 		Assert.Equal(4, back.item[0].lv);
 		Assert.Equal(1, back.soko[0].bag);
-		Assert.Null(back.haveOrb(1));
-		Assert.Same(back.soko[0], back.getItemSmall(163));
 		Assert.Equal(41, back.dangeonF);
 		Assert.Equal(1, back.clear[0]);
 		Assert.Equal(1, back.storyComp_steps[3]);

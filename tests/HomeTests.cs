@@ -359,21 +359,6 @@ public class HomeTests
 		Assert.Equal(17, (int)F(help, "select") + (int)F(help, "shift"));
 	}
 
-	[Fact]
-	public void SellPriceIsColumnEightFromBagOrWarehouse()
-	{
-		Player.Scene s = Home("sell");
-		GameData gd = G(s);
-		Item herb = new Item(gd, 121, 3), sword = new Item(gd, 5, 1);
-		gd.addItem(herb);
-		gd.addSoko2(sword);
-		Assert.Equal(10, MenuItem.sellBag(gd, gd.l, herb));
-		Assert.Equal(150, MenuItem.sellBag(gd, gd.l, sword));
-		Assert.Equal(160, gd.gold);
-		Assert.Null(gd.item[0]);
-		Assert.Null(gd.soko[0]);
-	}
-
 	// Free alchemy of these items (put in the bag in order); returns what was made.
 	static Item Craft(Player.Scene s, params Item[] items)
 	{

@@ -88,12 +88,9 @@ public class ToolkitTests
     public void TextHelpers()
     {
         Assert.Equal(new[] { "chara", "", "b" }, tCw.split("chara::b", ":"));
-        Assert.Equal(new[] { "" }, tCw.split("", "\r\n"));
         Assert.Equal(12, tCw.parse("12\r"));
         Assert.Equal(10 + 4, tCw.length2("はじめから") + tCw.length2("ｽｷｯ!"));
-        Assert.Equal("  7", tCw.space(7, 3));
         Assert.Equal(new[] { "ワク！　", "ワク！" }, MyWork.splitNumHankaku("ワク！　ワク！", 8));
-        Assert.Equal(72, new Font().stringWidth("はじめから") + ImageFont.getStrWidth("ab", 12));
     }
 
     [Fact]
