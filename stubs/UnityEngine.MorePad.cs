@@ -3,18 +3,12 @@
 // EventSystem's part and calls the handlers.
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
 
-    public partial class BaseEventData
+    public partial class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public partial class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         /// <summary>The object under the pointer.</summary>
         public GameObject pointerEnter { get; set; }
         /// <summary>Screen position of the pointer.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
             return c;
         }
         public void AddListener(UnityAction a) { calls.Add(a); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
     }
 }
@@ -34,7 +33,6 @@ namespace UnityEngine.UI
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
         /// <summary>The height the text needs: its lines times the line height.</summary>
         public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * 1.15f; } }
     }

@@ -35,7 +35,6 @@ namespace UnityEngine
             scene.Clear(); prefabs.Clear(); held.Clear(); down.Clear(); up.Clear();
             pressNext.Clear(); releaseNext.Clear(); axes.Clear();
             Quit = false; OpenedUrls.Clear(); Log.Clear();
-            Time.time = 0; Time.frameCount = 0;
             Random.InitState(1);
             EventSystems.EventSystem.current = null;
             PlayerPrefs.values.Clear();
@@ -68,7 +67,6 @@ namespace UnityEngine
                 if (b.Runs && b.started) b.Call("Update");
             }
             Time.frameCount++;
-            Time.time += Time.deltaTime;
         }
     }
 
@@ -83,7 +81,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && destroyed; }
         public override int GetHashCode() { return base.GetHashCode(); }
 
@@ -102,16 +99,14 @@ namespace UnityEngine
             {
                 k.destroyed = true; k.gameObject.components.Remove(k);
             }
-            else if (!ReferenceEquals(o, null)) o.destroyed = true;
         }
-        public static void DontDestroyOnLoad(Object o) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        /// <summary>Clones a GameObject (or a component's GameObject) with children and components;
+        /// <summary>Clones a GameObject with its children and components;
         /// references among the cloned parts are pointed at the clone's own parts.</summary>
         public static Object Instantiate(Object original)
         {
-            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            GameObject src = (GameObject)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             foreach (GameObject g in src.transform.Tree())
             {
@@ -141,10 +136,9 @@ namespace UnityEngine
             GameObject root = (GameObject)map[src];
             root.name = src.name + "(Clone)";
             foreach (GameObject g in root.transform.Tree()) Host.scene.Add(g);
-            if (!ReferenceEquals(src.transform.parentT, null)) root.transform.SetParent(src.transform.parentT);
             foreach (GameObject g in root.transform.Tree())
                 foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList()) m.Awaken();
-            return original is GameObject ? root : (Object)map[original];
+            return root;
         }
 
         static void Remap(object o, Dictionary<object, object> map)
@@ -153,7 +147,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "<gameObject>k__BackingField" || f.Name == "gameObjectF") continue;
+                    if (f.Name == "<gameObject>k__BackingField") continue;
                     object v = f.GetValue(o);
                     if (v == null) continue;
                     if (map.TryGetValue(v, out object n)) f.SetValue(o, n);
@@ -168,12 +162,6 @@ namespace UnityEngine
                         }
                         f.SetValue(o, c);
                     }
-                    else if (v is IList l && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-                    {
-                        IList c = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in l) c.Add(e != null && map.TryGetValue(e, out object ne) ? ne : e);
-                        f.SetValue(o, c);
-                    }
                 }
             }
         }
@@ -184,7 +172,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         public Transform transform { get; internal set; }
         public bool activeSelf { get; internal set; } = true;
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types) : this(name, false)
         {
             Host.scene.Add(this);
@@ -194,7 +181,6 @@ namespace UnityEngine
             foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
         internal GameObject(string name, bool _) { this.name = name; }
-        public GameObject gameObject { get { return this; } }
         public bool activeInHierarchy
         {
             get { return activeSelf && (ReferenceEquals(transform.parentT, null) || transform.parentT.gameObject.activeInHierarchy); }
@@ -205,7 +191,6 @@ namespace UnityEngine
             return Host.scene.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public T GetComponentInChildren<T>() { return transform.Tree().SelectMany(g => g.components.OfType<T>()).FirstOrDefault(); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
         {
@@ -222,14 +207,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
     }
 
     public partial class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     /// <summary>A script. Awake runs when it is added; Start and Update are called by the frame loop
@@ -263,9 +246,7 @@ namespace UnityEngine
             get { return ReferenceEquals(parentT, null) ? localPosition : parentT.position + localPosition; }
             set { localPosition = ReferenceEquals(parentT, null) ? value : value - parentT.position; }
         }
-        public Transform parent { get { return parentT; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
+        public Transform parent { get { return parentT; } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -286,7 +267,6 @@ namespace UnityEngine
     public partial class RectTransform : Transform
     {
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-        public Vector2 anchoredPosition { get { return new Vector2(localPosition.x, localPosition.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
     }
 
@@ -295,18 +275,13 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public partial struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -314,7 +289,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public partial struct Color
@@ -324,10 +298,7 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
-        public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
-        public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
         public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
@@ -349,7 +320,6 @@ namespace UnityEngine
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, pixels.Length); }
         public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public void Apply() { }
         public bool LoadImage(byte[] data)
         {
@@ -397,10 +367,7 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Play() { }
         public void PlayOneShot(AudioClip c) { }
     }
 
@@ -443,26 +410,15 @@ namespace UnityEngine
     public static partial class Time
     {
         public static float deltaTime { get { return 0.025f; } }
-        public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
     public static partial class Mathf
     {
         public static int Abs(int v) { return Math.Abs(v); }
-        public static float Abs(float v) { return Math.Abs(v); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Clamp(float v, float min, float max) { return Math.Clamp(v, min, max); }
-        public static int Clamp(int v, int min, int max) { return Math.Clamp(v, min, max); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
-        public const float PI = (float)Math.PI;
     }
 
     public static partial class Random
@@ -471,14 +427,11 @@ namespace UnityEngine
         public static void InitState(int seed) { r = new System.Random(seed); }
         public static float Range(float min, float max) { return min + (float)r.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : r.Next(min, max); }
-        public static float value { get { return (float)r.NextDouble(); } }
     }
 
     public static partial class Debug
     {
         public static void Log(object m) { Host.Log.Add(m?.ToString()); }
-        public static void LogWarning(object m) { Log(m); }
-        public static void LogError(object m) { Log(m); }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
@@ -487,7 +440,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return Host.Platform; } }
         public static string persistentDataPath { get { return Host.PersistentDataPath; } }
-        public static int targetFrameRate { get; set; }
         public static void Quit() { Host.Quit = true; }
         public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
     }
@@ -523,6 +475,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public partial class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class SerializeField : Attribute { }
 }

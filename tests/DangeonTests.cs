@@ -1,17 +1,15 @@
 // The dungeon (issue 6): a floor built and walked, a fight to an enemy's death, game over back home,
 // stairs with a key, a floor above 100; then the rules the fights rest on.
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class DangeonTests
 {
 	static Player.Scene Enter(int floor)
 	{
-		string f = Path.Combine(Path.GetTempPath(), "dangeontests") + Path.DirectorySeparatorChar;
-		if (Directory.Exists(f)) Directory.Delete(f, true);
-		Player.Scene s = Player.Scene.Build(f);
+		Player.Scene s = Player.Scene.Build(Play.Folder("dangeontests", ""));
 		s.Frames(3);
 		s.Main.canvas.gd.dangeonF = floor;
 		s.Main.canvas.sn.nextSene = Sene.DANGEON;
@@ -21,12 +19,7 @@ public class DangeonTests
 
 	static Dangeon D(Player.Scene s)
 	{
-		return (Dangeon)typeof(tempQVGA3_Canvas).GetField("cm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Main.canvas);
-	}
-
-	static object F(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		return (Dangeon)Cm(s);
 	}
 
 	static int[] Dx = { 0, -1, 0, 1 }, Dy = { 1, 0, -1, 0 };

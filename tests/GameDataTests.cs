@@ -1,17 +1,11 @@
 // Game state and saving (issue 4): new game and continue from the title, and the rules of GameData
 // they rest on (bag and warehouse, floors, books, save and load, medals joined with the wallet).
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class GameDataTests
 {
-	static string Folder(string name, bool fresh = true)
-	{
-		string d = Path.Combine(Path.GetTempPath(), "gamedatatests", name) + Path.DirectorySeparatorChar;
-		if (fresh && Directory.Exists(d)) Directory.Delete(d, true);
-		return d;
-	}
+	static string Folder(string name, bool fresh = true) { return Play.Folder("gamedatatests", name, fresh); }
 
 	static Player.Scene Start(string folder)
 	{

@@ -1,33 +1,17 @@
 // The home village (issue 5) as the player runs it: new game, the opening skipped, then each home
 // screen opened from Home's menu and worked with keys (Return is Select, X is soft key 1, 3 is soft
 // key 2's number key); then the rules the screens rest on.
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class HomeTests
 {
 	// New game, the opening story skipped: Home with its cursor on the first entry.
-	static Player.Scene Home(string name)
-	{
-		string d = Path.Combine(Path.GetTempPath(), "hometests", name);
-		if (Directory.Exists(d)) Directory.Delete(d, true);
-		Player.Scene s = Player.Scene.Build(d);
-		s.Frames(2);
-		s.Key(KeyCode.Return);
-		s.Frames(3);
-		s.PadKey(Display.KEY_SOFT2);
-		s.Frames(3);
-		return s;
-	}
+	static Player.Scene Home(string name) { return Play.Home("hometests", name); }
 
 	static GameData G(Player.Scene s) { return s.Main.canvas.gd; }
 
-	static object Cm(Player.Scene s)
-	{
-		return typeof(tempQVGA3_Canvas).GetField("cm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Main.canvas);
-	}
 
 	// Items into the bag; the first-find notices are taken so that no banner holds the menu.
 	static void Give(Player.Scene s, params int[] ids)
@@ -422,8 +406,4 @@ public class HomeTests
 		Assert.Equal(0, gd.getHaveItemNum(125));
 	}
 
-	static object F(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
 }

@@ -6,15 +6,11 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MedalTests
 {
-	static string Folder(string name)
-	{
-		string d = Path.Combine(Path.GetTempPath(), "medaltests", name) + Path.DirectorySeparatorChar;
-		if (Directory.Exists(d)) Directory.Delete(d, true);
-		return d;
-	}
+	static string Folder(string name) { return Play.Folder("medaltests", name); }
 
 	/// <summary>Title, new game (or continue, where the cursor starts over a save), the opening
 	/// story skipped, home.</summary>
@@ -40,12 +36,6 @@ public class MedalTests
 	static MyPurchaseUIItem[] Items(MyPurchaseUI ui)
 	{
 		return ui.rect_item_back.Cast<Transform>().Select(t => t.GetComponent<MyPurchaseUIItem>()).Where(i => i.gameObject.activeSelf).ToArray();
-	}
-
-	static void Click(GameObject parent, string button)
-	{
-		parent.transform.Find(button).GetComponent<Button>().onClick.Invoke();
-		Host.Frame();
 	}
 
 	[Fact]

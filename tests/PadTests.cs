@@ -1,32 +1,24 @@
 // On-screen pad layout (issue 10): VirtualPadPositioning as the scene holds it, switching with the
 // device orientation, edited with its handles (VirtualPadCtr.Ctr), reset, and saved.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class PadTests
 {
 	static Player.Scene Build(string name, bool fresh = true, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
 	{
-		string d = Path.Combine(Path.GetTempPath(), "padtests", name) + Path.DirectorySeparatorChar;
-		if (fresh && Directory.Exists(d)) Directory.Delete(d, true);
 		Host.Orientation = DeviceOrientation.Portrait;
-		Player.Scene s = Player.Scene.Build(d, platform);
+		Player.Scene s = Player.Scene.Build(Play.Folder("padtests", name, fresh), platform);
 		s.Frames(2);
 		return s;
 	}
 
 	static VirtualPadPositioning Vpp { get { return GameObject.Find("VirtualPadPositioning").GetComponent<VirtualPadPositioning>(); } }
 	static SaveData Sd { get { return GameObject.Find("GameData").GetComponent<My.GameData>().sd; } }
-
-	static void Click(GameObject parent, string button)
-	{
-		parent.transform.Find(button).GetComponent<Button>().onClick.Invoke();
-		Host.Frame();
-	}
 
 	static VirtualPadCtr.Ctr Handle(int part)
 	{

@@ -29,22 +29,12 @@ public class RankingTests : IDisposable
 		server.Start();
 	}
 
-	static string Folder(string name)
-	{
-		string d = Path.Combine(Path.GetTempPath(), "rankingtests", name) + Path.DirectorySeparatorChar;
-		if (Directory.Exists(d)) Directory.Delete(d, true);
-		return d;
-	}
+	static string Folder(string name) { return Play.Folder("rankingtests", name); }
 
 	/// <summary>Title, new game, the opening skipped, this score, then home's cursor on entry 9.</summary>
 	static Player.Scene Home(string folder, int score)
 	{
-		var s = Player.Scene.Build(Folder(folder));
-		s.Frames(2);
-		s.Key(KeyCode.Return);
-		s.Frames(3);
-		s.PadKey(Display.KEY_SOFT2);
-		s.Frames(3);
+		var s = Play.Home("rankingtests", folder);
 		s.Main.canvas.gd.score = score;
 		for (int i = 0; i < 9; i++) s.Key(KeyCode.DownArrow);
 		return s;

@@ -1,31 +1,18 @@
 // Story scenes (issue 7) as the player reaches them: the opening after a new game played to its end
 // with Select, the floor-1 story on the way into the dungeon, and the skip soft key.
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StoryTests
 {
 	static Player.Scene NewGame(string name)
 	{
-		string d = Path.Combine(Path.GetTempPath(), "storytests", name);
-		if (Directory.Exists(d)) Directory.Delete(d, true);
-		Player.Scene s = Player.Scene.Build(d);
+		Player.Scene s = Player.Scene.Build(Play.Folder("storytests", name));
 		s.Frames(2);
 		s.Key(KeyCode.Return);		// はじめから
 		s.Frames(3);
 		return s;
-	}
-
-	static object Cm(Player.Scene s)
-	{
-		return typeof(tempQVGA3_Canvas).GetField("cm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.Main.canvas);
-	}
-
-	static object F(object o, string name)
-	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	}
 
 	// Presses Select until the story has left; returns the story as it ended.

@@ -1,7 +1,6 @@
 // The title screen (issue 3) as the player runs it: start with the landscape fading in and the
 // speech bubble, the cursor wrapping onto the web link, the exit soft key, the volume key. The art
 // is absent, so a test colours a blank placeholder image to see where it is drawn.
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +10,7 @@ public class TitleTests
 
     static Player.Scene Start(string name, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
     {
-        string d = Path.Combine(Path.GetTempPath(), "titletests", name);
-        if (Directory.Exists(d)) Directory.Delete(d, true);
-        Player.Scene s = Player.Scene.Build(d, platform);
+        Player.Scene s = Player.Scene.Build(Play.Folder("titletests", name), platform);
         s.Frames(2);
         return s;
     }

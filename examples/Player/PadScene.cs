@@ -35,7 +35,7 @@ namespace Player
         }
 
         /// <summary>A UI child of parent carrying T.</summary>
-        static T Add<T>(string name, GameObject parent) where T : Component
+        internal static T Add<T>(string name, GameObject parent) where T : Component
         {
             GameObject g = new GameObject(name, typeof(RectTransform));
             g.transform.SetParent(parent.transform);
