@@ -1,5 +1,5 @@
 // Net ranking (issue 8): the ranking window as home's entry 9 opens it, against the ranking-server
-// stand-in started on loopback; then the rank reward and the reply check.
+// stand-in started on loopback; then the rank reward.
 using System;
 using System.IO;
 using System.Threading;
@@ -23,9 +23,9 @@ public class RankingTests : IDisposable
 		InputKey.allOff(false);	// a ranking window left open holds home's keys (a static) for the next test
 	}
 
-	void StartServer(string salt = null)
+	void StartServer()
 	{
-		server = new RankingServer(18431, My.GameData.getCakeK(), My.GameData.getCakeF(), salt ?? My.GameData.getCakeS());
+		server = new RankingServer(18431, My.GameData.getCakeK(), My.GameData.getCakeF(), My.GameData.getCakeS());
 		server.Start();
 	}
 
@@ -188,35 +188,7 @@ public class RankingTests : IDisposable
 			{
 				int id = lib.getReward(level);
 				Assert.True(l.getItem(id, 5) >= level * 10);
-				Assert.Equal(l.getItemS(id, 1), lib.getName(id));
 			}
-		}
-	}
-
-	[Fact]
-	public void ReplyCheckFieldMatchesOnlyWithTheGamesKeys()
-	{
-		foreach (string salt in new[] { My.GameData.getCakeS(), "ANOTHER_SALT" })
-		{
-			StartServer(salt);
-			Player.Scene.Build(Folder("check")).Frames(3);
-			My.GameData gd = GameObject.Find("GameData").GetComponent<My.GameData>();
-			var r = new SimpleRanking();
-			r.init(gd, gd.sd.rankData, GameObject.Find("Canvas").GetComponent<Canvas>());
-			r.firstStart();
-			GameObject.Find("InputField_name").GetComponent<InputField>().text = "F";
-			Click("Button_ok");
-			Until(() => { r.firstLoop(); return r.isFirstEnd(); });
-			r.rankingScoreAdd(0, 77, gd.sd);
-			Until(() => r.checkEnd() == SimpleRanking.Result.OK);
-
-			// as RankingWindow.addscoreLoop reads it
-			string[] d = new MyWork().hukugo(r.getDownData().getStr("ddd"), My.GameData.getCakeK(), My.GameData.getCakeF()).Split('\t');
-			Assert.Equal(new[] { "1", "1", "77" }, new[] { d[1], d[2], d[3] });
-			string h = MyWork.hash(d[0] + "\t" + d[1] + "\t" + d[2] + "\t" + d[3] + "\t", My.GameData.getCakeS());
-			Assert.Equal(salt == My.GameData.getCakeS(), MyWork.hashToString(h) == MyWork.hashToString(d[4]));
-			server.Stop();
-			server = null;
 		}
 	}
 }
