@@ -103,6 +103,7 @@ public class Title : commonMain {
 					// Continue does nothing when there is no save.
 					if (gd.saveari == 1) {
 						gd.tudukikara = true;
+						mgd.sd.playnum++;
 						keys.reset();
 						sn.nextSene = Sene.HOME;
 						return;
@@ -214,6 +215,7 @@ public class Title : commonMain {
 	
 	private void newgame() {
 		gd.hajimekara = true;
+		mgd.sd.playnum++;
 		keys.reset();
 		sn.nextSene = Sene.HOME;
 	}

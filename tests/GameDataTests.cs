@@ -98,6 +98,7 @@ public class GameDataTests
 		Assert.Equal(Sene.HOME, sn(s).scene);
 		Assert.Equal(1234, gd.gold);
 		Assert.Equal(1, gd.storyComp_op);
+		Assert.Equal(2, GameObject.Find("GameData").GetComponent<My.GameData>().sd.playnum);   // a new game and a continue
 	}
 
 	[Fact]

@@ -325,6 +325,36 @@ public class HomeTests
 		Assert.True(commonCanvas.so.volumeBgm < bgm);
 		Assert.True(commonCanvas.so.volumeSe < se);
 		Assert.Equal(2, gd.config_speed);
+		bgm = commonCanvas.so.volumeBgm;
+		se = commonCanvas.so.volumeSe;
+		s.Key(Back);
+		s.Frames(2);
+		s.PadKey(Display.KEY_SOFT2);                // home's title key saves
+		s = Continue("conf");
+		Assert.Equal(new[] { bgm, se }, new[] { commonCanvas.so.volumeBgm, commonCanvas.so.volumeSe });
+	}
+
+	// Starts again with the save folder of Home(name) and continues from the title.
+	static Player.Scene Continue(string name)
+	{
+		Player.Scene s = Player.Scene.Build(Folder("hometests", name, false));
+		s.Frames(3);
+		s.Key(Sel);
+		s.Frames(3);
+		return s;
+	}
+
+	[Fact]
+	public void AHundredFloorsClearPaysItsMedalOnceAcrossARestart()
+	{
+		Player.Scene s = Home("clear");
+		G(s).clear[0] = 1;
+		G(s).clearInfo[0] = true;                  // as floor 100's stairs leave it
+		G(s).save();
+		Continue("clear");
+		Assert.Equal(1, new MyMedal().getNum());
+		Continue("clear");
+		Assert.Equal(1, new MyMedal().getNum());
 	}
 
 	[Fact]

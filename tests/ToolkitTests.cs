@@ -96,6 +96,7 @@ public class ToolkitTests
     [Fact]
     public void VolumeKeyStepsAndWrapsTheOthersStopAtTheEnds()
     {
+        Player.Scene.Build(Play.Folder("toolkittests", "volume"));   // the system data it keeps its volumes in
         var so = new MySound();
         so.loadSe(new[] { "select.mld" });
         int[] seen = new int[4];

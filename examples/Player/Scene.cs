@@ -17,8 +17,9 @@ namespace Player
         public static Scene Build(string saveFolder, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
             Host.Reset();
-            // A new run starts with the game's static input state as a fresh process has it.
+            // A new run starts with the game's static input and sound state as a fresh process has it.
             InputKey.allOff(false);
+            commonCanvas.so = new EvteDor.MySound();
             commonCanvas.keys.reset();
             commonCanvas.keys.reset2();
             Host.Platform = platform;

@@ -385,6 +385,7 @@ public class Home : commonMain {
 
 				info("錬金に使えるアイテム数が"+gd.alchemyUp+"になった！");
 				gd.alchemyUp=0;
+				gd.save();
 
 			}
 
@@ -395,6 +396,7 @@ public class Home : commonMain {
 				if (gd.clearInfo[i]) {
 
 					gd.clearInfo[i]=false;
+					gd.save();
 
 					j=(i+1)*100;
 
@@ -421,6 +423,7 @@ public class Home : commonMain {
 			 // 101Fオープン			 
 			if (gd.addDangeon200==1) {
 				gd.addDangeon200=2;
+				gd.save();
 
 				info("101Fが出現した！！");
 			}

@@ -2,7 +2,9 @@
  * Plays the sound effects and the background music from the resources' sound folder, through two
  * AudioSources made when the effects are loaded. A sound whose file is absent plays nothing.
  * Volumes run 0 to 100 in volumeStep steps: the whole volume wraps round to 0 past 100 (the one
- * volume key), the music and effect volumes stop at the ends.
+ * volume key), the music and effect volumes stop at the ends. The music and effect volumes are
+ * taken from the system data (SaveData, 0 to 1) when the effects are loaded and put back there at
+ * each change, so that the next save of the system data keeps them.
  */
 using UnityEngine;
 
@@ -19,12 +21,16 @@ namespace EvteDor
         private AudioClip[] se_clip;
         private AudioSource se_source;
         private AudioSource bgm_source;
+        private SaveData sd;
 
         /// <summary>
         /// names are file names in the sound folder; the index of each is its effect number.
         /// </summary>
         public void loadSe(string[] names)
         {
+            sd = GameObject.Find("GameData").GetComponent<My.GameData>().sd;
+            volumeBgm = (int)System.Math.Round(sd.volumeBgm * 100);
+            volumeSe = (int)System.Math.Round(sd.volumeSe * 100);
             GameObject ob = new GameObject("MySound");
             se_source = ob.AddComponent<AudioSource>();
             bgm_source = ob.AddComponent<AudioSource>();
@@ -92,6 +98,8 @@ namespace EvteDor
 
         private void setVolume()
         {
+            sd.volumeBgm = volumeBgm / 100f;
+            sd.volumeSe = volumeSe / 100f;
             bgm_source.volume = volumeAll / 100f * volumeBgm / 100f;
             se_source.volume = volumeAll / 100f * volumeSe / 100f;
         }
