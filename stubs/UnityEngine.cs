@@ -101,6 +101,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The components of type T on active objects, in the scene's order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Host.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         /// <summary>Clones a GameObject with its children and components;
         /// references among the cloned parts are pointed at the clone's own parts.</summary>

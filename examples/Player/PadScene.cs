@@ -30,6 +30,7 @@ namespace Player
             Add<Button>("button_reset", vpp.ob_setting).onClick.AddListener(vpp.buttonReset);
             vpp.ctr_base = Add<VirtualPadCtr.Ctr>("ctr", vpp.ob_setting);
             vpp.ctr_base.ob_size = Add<RectTransform>("size", vpp.ctr_base.gameObject).gameObject;
+            vpp.ctr_base.ob_size.transform.localPosition = new Vector3(50, 50, 0);   // the handle's corner
             vpp.ctr_base.gameObject.SetActive(false);
             vpp.ob_setting.SetActive(false);
         }
