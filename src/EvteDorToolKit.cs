@@ -918,7 +918,7 @@ public static class ExtentionMethod{
   }
 
   public static void put(this System.Collections.Hashtable hash, String key, Object o){
-    hash.Add(key, o);
+    hash[key] = o;
   }
 }
 

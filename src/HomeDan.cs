@@ -235,9 +235,9 @@ public class HomeDan : HomeSubBase
                         }
                         else
                         {
-                            // Right lowers the floor by 10 and Left raises it by 10, within the
-                            // same bounds; selectF 5 with Right gives -5, which is clamped to 1.
-                            if (k.Right())
+                            // Left lowers the floor by 10 and Right raises it by 10, within the
+                            // same bounds; selectF 5 with Left gives -5, which is clamped to 1.
+                            if (k.Left())
                             {
                                 s.se(2);
                                 if (select == 1)
@@ -261,7 +261,7 @@ public class HomeDan : HomeSubBase
                             }
                             else
                             {
-                                if (k.Left())
+                                if (k.Right())
                                 {
                                     s.se(2);
                                     if (select == 1)

@@ -67,6 +67,7 @@ public class HomeGatya : HomeSubBase
 			if(k.SOFT1() || k.num1()){
 				if(mes_c > 0){
 					mes_c = 0;
+					on_mes = false;
 					s.se(1);
 					return;
 				} else{

@@ -601,20 +601,17 @@ public class MenuBook : HomeSubBase {
 			// The icon image is cut into three equal-width frames, and column a shows frame a.
 			tDd.drawImage(g,img[1],dx - img[1].getWidth()/3/2,dy,0+img[1].getWidth()/3*a,0,img[1].getWidth()/3,img[1].getHeight());
 			
-			// par adds two integer percentages, skipping a pair whose total is 0; for example
-			// {3,10,1,4} gives 30+25 = 55, drawn as three digits.
+			// par is the integer percentage of both halves together, 0 while they hold nothing; for
+			// example {3,10,1,4} gives 4*100/14 = 28, drawn as three digits.
 			int par = 0;
 			if(a == 0) {
-				if(gd.bookItemC[1] > 0) par += gd.bookItemC[0] * 100/gd.bookItemC[1];
-				if(gd.bookItemC[3] > 0) par += gd.bookItemC[2] * 100/gd.bookItemC[3];
+				if(gd.bookItemC[1]+gd.bookItemC[3] > 0) par = (gd.bookItemC[0]+gd.bookItemC[2]) * 100/(gd.bookItemC[1]+gd.bookItemC[3]);
 			}
 			if(a == 1) {
-				if(gd.bookEnemyC[1] > 0) par += gd.bookEnemyC[0] * 100/gd.bookEnemyC[1];
-				if(gd.bookEnemyC[3] > 0) par += gd.bookEnemyC[2] * 100/gd.bookEnemyC[3];
+				if(gd.bookEnemyC[1]+gd.bookEnemyC[3] > 0) par = (gd.bookEnemyC[0]+gd.bookEnemyC[2]) * 100/(gd.bookEnemyC[1]+gd.bookEnemyC[3]);
 			}
 			if(a == 2) {
-				if(gd.bookAlchemyC[1] > 0) par += gd.bookAlchemyC[0] * 100/gd.bookAlchemyC[1];
-				if(gd.bookAlchemyC[3] > 0) par += gd.bookAlchemyC[2] * 100/gd.bookAlchemyC[3];
+				if(gd.bookAlchemyC[1]+gd.bookAlchemyC[3] > 0) par = (gd.bookAlchemyC[0]+gd.bookAlchemyC[2]) * 100/(gd.bookAlchemyC[1]+gd.bookAlchemyC[3]);
 			}
 			tDd.drawImageNumSpace(g,img[5],par,dx-12,dy+img[1].getHeight()+2,3);
 			tDd.drawImage(g,img[3],dx-12+18,dy+img[1].getHeight()+2);

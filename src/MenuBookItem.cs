@@ -290,7 +290,7 @@ public class MenuBookItem : HomeSubBase{
 				int i=select_item+page[select_sort]*11*2;
 				// Slots past the end of the list, and items with an obtained count of 0, ignore
 				// Select.
-				if(i<gd.bookItem.Length && i<sort[select_sort].Length && gd.getBookItem(sort[select_sort][i].id,1) > 0){
+				if(i<gd.bookItem.Length && i<sort[select_sort].Length && sort[select_sort][i]!=null && gd.getBookItem(sort[select_sort][i].id,1) > 0){
 					if(mode==1){
 						recipe=sort[select_sort][i];
 
@@ -465,7 +465,7 @@ public class MenuBookItem : HomeSubBase{
             int j=i+page[select_sort]*11*2;
             string id_s="";
             
-            if(j<sort[select_sort].Length){
+            if(j<sort[select_sort].Length && sort[select_sort][j]!=null){
                 if(gd.getBookItem(sort[select_sort][j].id,1)>0){
                 	//持っている
                     id_s=l.getItemS(sort[select_sort][j],1);
@@ -512,7 +512,7 @@ public class MenuBookItem : HomeSubBase{
         	// When the slot is past the list or the item is not obtained, every string stays empty
         	// and only the notice image is drawn.
         	int i=select_item+page[select_sort]*11*2;
-                if(i<sort[select_sort].Length && gd.getBookItem(sort[select_sort][i].id,1)>0){
+                if(i<sort[select_sort].Length && sort[select_sort][i]!=null && gd.getBookItem(sort[select_sort][i].id,1)>0){
             		id2_s[0]=l.getItemS(sort[select_sort][i],2);
             		
             		if(select_sort==0){

@@ -44,7 +44,7 @@ public class MyMedal
             return;
         }
         medal += x;
-        if (medal > int.MaxValue)
+        if (medal < 0)
         {
             medal = int.MaxValue;
         }
@@ -138,8 +138,19 @@ public class MyMedal
             }
             loadolString = w.loadDmobile(My.GameData.getSaveFolderPath() + path);
         }
-        loadolString = w.hukugo(loadolString, getKey(), get4());
+        try
+        {
+            loadolString = w.hukugo(loadolString, getKey(), get4());
+        }
+        catch (System.Exception)
+        {
+            return;
+        }
         string[] kugiri = loadolString.Split('\t');
+        if (kugiri.Length < 2)
+        {
+            return;
+        }
         string check = MyWork.hash(kugiri[0].Trim(), getSalt());
         kugiri[1] = w.trimSuper(kugiri[1]);
         check = check.Trim();

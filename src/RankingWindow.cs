@@ -596,7 +596,7 @@ public class RankingWindow : MonoBehaviour
         }
         // 判定日になっていない
         else if (My.GameData.DEBUG == false && gd.sd.rankData.rankData[rankingIndex].limit_lastday.Length > 0
-            && w.isOverTimeDay(ref gd.sd.rankData.limit_lastday) == false)
+            && w.isOverTimeDay(ref gd.sd.rankData.rankData[rankingIndex].limit_lastday) == false)
         {
             gd.save();
             changeScene(Scene.WAIT);
@@ -686,7 +686,7 @@ public class RankingWindow : MonoBehaviour
             else
                 level_min = 12;
 
-            level_min = (level_min - 2) * (rank / entryNum) + 2;
+            level_min = (level_min - 2) * rank / entryNum + 2;
             int sum = 1; // 最大個数
             if(entryNum >= 2000 && entryNum < 5000)
                 sum = 2;

@@ -211,7 +211,7 @@ public class ItemOptionData
     {
         for (int i = 0; i < sd.itemoption.Length; i++)
         {
-            if (sd.itemoption[i].ID == id)
+            if (sd.itemoption[i] != null && sd.itemoption[i].ID == id)
             {
                 sd.itemoption[i].autosell = b;
                 break;

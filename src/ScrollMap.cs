@@ -97,7 +97,6 @@ internal class ScrollMap
       this.w = w;
       this.imgs = imgs;
       this.speed = speed;
-      this.per = per;
       if (per < 100)
       {
         per /= 2;
@@ -106,6 +105,7 @@ internal class ScrollMap
       {
         per = 1;
       }
+      this.per = per;
       this.baseY = baseY;
       this.basepos = basepos;
       nextXpos = 0;

@@ -303,15 +303,15 @@ public class Story : commonMain {
 		this.drawMes();
 		
 		// With a frame increment of 1, alpha rises by 0.1 per frame while blinkC is under 10 (to
-		// about 0.9), then falls by 0.1 per frame. At 0.1 or less blinkC becomes -1, so the
-		// increment below brings it back to 0.
+		// about 0.9), then falls by 0.1 per frame. At 0.1 or less blinkC becomes minus the frame
+		// increment, so the increment below brings it back to 0.
 		if (blinkC > 0) {
 			if (blinkC < 10) {
 				blinkA += 0.1F;
 			} else {
 				blinkA -= 0.1F;
 				if (blinkA <= 0.1F) {
-					blinkC = -1;
+					blinkC = -Etc.getFrameIncrement();
 				}
 			}
 			

@@ -94,7 +94,7 @@ public class StoryChara {
 	}
 	
 	public void move(String p) {
-		wait = true;
+		wait = x != getPos(p);
 		
 		toX = getPos(p);
 	}

@@ -1,6 +1,7 @@
 // The home village (issue 5) as the player runs it: new game, the opening skipped, then each home
 // screen opened from Home's menu and worked with keys (Return is Select, X is soft key 1, 3 is soft
 // key 2's number key); then the rules the screens rest on.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -123,7 +124,7 @@ public class HomeTests
 		gd.storyComp_ops = new[] { 1, 1, 1 };
 		gd.fMax = 30;
 		Open(s, 2);
-		Keys(s, Down, Sel, Up, Up, Left, Sel);
+		Keys(s, Down, Sel, Up, Up, Right, Sel);
 		s.Frames(2);
 		Assert.Equal(13, gd.dangeonF);
 		Assert.Equal(Sene.DANGEON, s.Main.canvas.sn.scene);
@@ -240,6 +241,16 @@ public class HomeTests
 		Give(s, 1);
 		My.GameData mgd = GameObject.Find("GameData").GetComponent<My.GameData>();
 		Open(s, 5);
+		// both halves of the item book complete read 100: num6x7 painted with each digit's value
+		Color[] px = PixelDraw.loadImg("img/dangeon/num6x7.gif").colors;
+		for (int i = 0; i < px.Length; i++) px[i] = new Color(i % 64 / 6 / 10f, 0, 0);
+		int[] c = gd.bookItemC;
+		gd.bookItemC = new[] { c[1], c[1], c[3], c[3] };
+		s.Frames(1);
+		PixelDraw.imgDispose("img/dangeon/num6x7.gif");
+		Assert.Equal(new[] { 0.1f, 0f, 0f }, new[] { 38, 44, 50 }.Select(x => GameMain.screen.GetPixel(x, 239 - 126).r));
+		gd.bookItemC = c;
+		ItemOptionData.setAutoSell(new SaveData(), 1, true);	// before the option list is built
 		Keys(s, Sel, Down, Sel);
 		Assert.True(ItemOptionData.isAutoSell(mgd.sd, 1));
 		s.Key(Back);

@@ -111,6 +111,10 @@ public class MedalTests
 		Assert.Contains("\"medal\":5", plain);
 		File.WriteAllText(file, w.ango(plain.Replace("\"medal\":5", "\"medal\":500"), key, iv));
 		Assert.Equal(-1, new MyMedal().getNum());
+		File.WriteAllText(file, w.ango("no tab", key, iv));
+		Assert.Equal(-1, new MyMedal().getNum());
+		File.WriteAllText(file, "garbage!");
+		Assert.Equal(-1, new MyMedal().getNum());
 	}
 
 	[Fact]

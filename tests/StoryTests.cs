@@ -36,6 +36,11 @@ public class StoryTests
 		Assert.Equal(((string[])F(st, "data")).Length, (int)F(st, "pos"));
 		Assert.IsType<EvteDor.Home>(Cm(s));
 		Assert.Equal(1, s.Main.canvas.gd.storyComp_op);
+		// a move to the slot the character already holds does not hold the script
+		var c = new StoryChara(s.Main.canvas.g, "シロ", "左");
+		c.move("左");
+		c.draw();
+		Assert.False(c.wait);
 	}
 
 	[Fact]

@@ -91,6 +91,10 @@ public class ToolkitTests
         Assert.Equal(12, tCw.parse("12\r"));
         Assert.Equal(10 + 4, tCw.length2("はじめから") + tCw.length2("ｽｷｯ!"));
         Assert.Equal(new[] { "ワク！　", "ワク！" }, MyWork.splitNumHankaku("ワク！　ワク！", 8));
+        var hash = new System.Collections.Hashtable();
+        hash.put("1", null);
+        hash.put("1", "c1");
+        Assert.Equal("c1", hash.get("1"));
     }
 
     [Fact]
