@@ -8,7 +8,6 @@ public class SimpleRankingData
 {
     public string userName = string.Empty;
     public DateTime limit_hour = DateTime.MinValue;
-    public string limit_lastday = string.Empty;
     public bool networkBan = false;
     public RankingData[] rankData = new RankingData[] { new RankingData() };
 
