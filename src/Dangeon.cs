@@ -1059,8 +1059,7 @@ public class Dangeon : commonMain
     /// </summary>
     private void task()
     {
-        int i, t;
-        string str = "";
+        int i;
         if (scene == Dangeon.S_INIT)
         {
             scene = Dangeon.S_MAIN;
@@ -1736,8 +1735,7 @@ public class Dangeon : commonMain
                     // Below a 60, 70 percent of the enemies share getEnemy element a/10 + 1 (a 35
                     // gives 4) and the rest are random; 60 to 89 split that 70 percent between two
                     // random elements; 90 and up is all random.
-                    int j2 = a / 10 + 1;
-                    setEnemyElement(chara1V, chara1 * 0.7f, j2);
+                    setEnemyElement(chara1V, chara1 * 0.7f, a / 10 + 1);
                     setEnemyRandom(chara1V, chara1 * 0.3f);
                 }
                 else if (a < 90)
@@ -2604,8 +2602,7 @@ public class Dangeon : commonMain
 
     public bool isMapSize(int x, int y)
     {
-        int[] id = { x, y };
-        return isMapSize(id);
+        return isMapSize(new int[] { x, y });
     }
 
     public bool isTuro(int[] x)
@@ -3076,10 +3073,8 @@ public class Dangeon : commonMain
         Item[] a = gd.checkSupplyComp();
         if (a != null)
         {
-            int b;
             for (int i = 0; i < a.Length; i++)
             {
-                b = l.getItem(a[i], 7);
                 mes(l.getItemS(a[i], 1) + "が調達完了！");
             }
         }
@@ -4887,7 +4882,6 @@ public class Dangeon : commonMain
     /// </summary>
     private void drawMes()
     {
-        int i;
         if (on_mes)
         {
             if (mes_s == 0)
@@ -5484,8 +5478,7 @@ public class Dangeon : commonMain
 
     private void info(string str)
     {
-        string[] a = { str };
-        info(a);
+        info(new string[] { str });
     }
 
     private int checkInfo()

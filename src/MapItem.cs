@@ -141,8 +141,7 @@ public class MapItem
 		d.itemMap[x[0]][x[1]] = index;
 	}
 	public void setPos(int x,int y) {
-		int [] tmp = {x,y};
-		setPos(tmp);
+		setPos(new int[] {x,y});
 	}
 
 	public void setIndex(int x) {
