@@ -1995,12 +1995,12 @@ public class Dangeon : commonMain
         c = 0;
         while (c < (a2 * eper / 100))
         {
-            int start = tCw.random(w - 2) + 1;
-            int end = tCw.random(h - 2) + 1;
-            if (map[start][end] == 2)
+            int x = tCw.random(w - 2) + 1;
+            int y = tCw.random(h - 2) + 1;
+            if (map[x][y] == 2)
             {
-                map[start][end] = 3;
-                serchPoint[c] = new SerchPoint(gd, importantItemAll2, start, end);
+                map[x][y] = 3;
+                serchPoint[c] = new SerchPoint(gd, importantItemAll2, x, y);
                 c++;
             }
         }
@@ -2011,11 +2011,11 @@ public class Dangeon : commonMain
         // cell; e.g. a2 200 and trapMax 70 give 140 traps.
         while (c < (a2 * trapMax / 100))
         {
-            int start = tCw.random(w - 2) + 1;
-            int end = tCw.random(h - 2) + 1;
-            if (map[start][end] == 2)
+            int x = tCw.random(w - 2) + 1;
+            int y = tCw.random(h - 2) + 1;
+            if (map[x][y] == 2)
             {
-                map[start][end] = 4;
+                map[x][y] = 4;
                 c++;
             }
         }
@@ -2242,7 +2242,7 @@ public class Dangeon : commonMain
     /// </summary>
     private void setEnemyElement(Vector v, float n, int id)
     {
-        int j1 = (int)(n);
+        int total = (int)n;
         int[] per = new int[] { 40, 35, 30, 25, 15, 10 };
         Vector ev = new Vector();
         for (int i = 0; i < l.enemy.Length; i++)
@@ -2260,7 +2260,7 @@ public class Dangeon : commonMain
         int num = 0;
         // Each sweep stops at the first candidate that passes, so candidates earlier in the list
         // are favoured.
-        while (num < j1)
+        while (num < total)
         {
             for (int i = 0; i < ev.size(); i++)
             {
@@ -2292,7 +2292,7 @@ public class Dangeon : commonMain
     /// </summary>
     private void setEnemyRandom(Vector v, float n)
     {
-        int j1 = (int)(n);
+        int total = (int)n;
         int[] per = new int[] { 40, 35, 30, 25, 15, 10 };
 
         Vector ev = new Vector();
@@ -2307,7 +2307,7 @@ public class Dangeon : commonMain
                 i--;
             }
         }
-        while (i < j1)
+        while (i < total)
         {
             for (int a = 0; a < ev.size(); a++)
             {
@@ -2646,23 +2646,22 @@ public class Dangeon : commonMain
         {
             int mapWidth = 25;
             int mapHeight = 25;
-            int mapW, mapX, mapY;
+            int cellSize, mapX, mapY;
             if (minimap_mode == 1)
             {
                 mapWidth = this.mapW;
                 mapHeight = this.mapH;
-                mapW = 4;
-                mapX = (240 - mapW * mapWidth) / 2;
+                cellSize = 4;
+                mapX = (240 - cellSize * mapWidth) / 2;
                 mapY = 22;
             }
             else
             {
-                mapW = 2;
-                mapX = 240 - mapW * mapWidth - 3;
+                cellSize = 2;
+                mapX = 240 - cellSize * mapWidth - 3;
                 mapY = 3;
             }
-            int i2;
-            for (i2 = 0; i2 < mapHeight; i2++)
+            for (int i = 0; i < mapHeight; i++)
             {
                 for (int j = 0; j < mapWidth; j++)
                 {
@@ -2676,15 +2675,15 @@ public class Dangeon : commonMain
                         // side; e.g. cameraX 10 covers columns 3 to 27, and cells outside the map
                         // keep colour 0.
                         if (cameraX + 5 - mapWidth / 2 + j >= 0 && cameraX + 5 - mapWidth / 2 + j < this.map.Length
-                            && cameraY + 5 - mapHeight / 2 + i2 >= 0 && cameraY + 5 - mapHeight / 2 + i2 < this.map[0].Length)
+                            && cameraY + 5 - mapHeight / 2 + i >= 0 && cameraY + 5 - mapHeight / 2 + i < this.map[0].Length)
                         {
-                            color = map[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i2];
-                            walkOk = mapWalk[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i2];
+                            color = map[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i];
+                            walkOk = mapWalk[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i];
 
-                            int ch = mapC[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i2];
+                            int ch = mapC[cameraX + 5 - mapWidth / 2 + j][cameraY + 5 - mapHeight / 2 + i];
                             // ch > 1 leaves out the player; the position check matches the one
                             // used for drawing characters.
-                            if (ch > 1 && mapChara[ch].mapX == cameraX + 5 - mapWidth / 2 + j && mapChara[ch].mapY == cameraY + 5 - mapHeight / 2 + i2)
+                            if (ch > 1 && mapChara[ch].mapX == cameraX + 5 - mapWidth / 2 + j && mapChara[ch].mapY == cameraY + 5 - mapHeight / 2 + i)
                             {
                                 enemy = true;
                             }
@@ -2692,10 +2691,10 @@ public class Dangeon : commonMain
                     }
                     else if (minimap_mode == 1)
                     {
-                        color = this.map[j][i2];
-                        walkOk = mapWalk[j][i2];
-                        int ch = mapC[j][i2];
-                        if (ch > 1 && mapChara[ch].mapX == j && mapChara[ch].mapY == i2)
+                        color = this.map[j][i];
+                        walkOk = mapWalk[j][i];
+                        int ch = mapC[j][i];
+                        if (ch > 1 && mapChara[ch].mapX == j && mapChara[ch].mapY == i)
                         {
                             enemy = true;
                         }
@@ -2725,14 +2724,14 @@ public class Dangeon : commonMain
                     if (minimap_mode == 0)
                     {
                         // A stairs x of 0 is treated as no stairs known.
-                        if (stepsPos[0] > 0 && stepsPos[0] == cameraX + 5 - mapWidth / 2 + j && stepsPos[1] == cameraY + 5 - mapHeight / 2 + i2)
+                        if (stepsPos[0] > 0 && stepsPos[0] == cameraX + 5 - mapWidth / 2 + j && stepsPos[1] == cameraY + 5 - mapHeight / 2 + i)
                         {
                             g.setColor(minimap_steps);
                         }
                     }
                     else if (minimap_mode == 1)
                     {
-                        if (stepsPos[0] > 0 && stepsPos[0] == j && stepsPos[1] == i2)
+                        if (stepsPos[0] > 0 && stepsPos[0] == j && stepsPos[1] == i)
                         {
                             g.setColor(minimap_steps);
                         }
@@ -2745,19 +2744,19 @@ public class Dangeon : commonMain
 
                     if (minimap_mode == 0)
                     {
-                        if (mapChara[1].mapX == cameraX + 5 - mapWidth / 2 + j && mapChara[1].mapY == cameraY + 5 - mapHeight / 2 + i2)
+                        if (mapChara[1].mapX == cameraX + 5 - mapWidth / 2 + j && mapChara[1].mapY == cameraY + 5 - mapHeight / 2 + i)
                         {
                             g.setColor(minimap_player);
                         }
                     }
                     else if (minimap_mode == 1)
                     {
-                        if (mapChara[1].mapX == j && mapChara[1].mapY == i2)
+                        if (mapChara[1].mapX == j && mapChara[1].mapY == i)
                         {
                             g.setColor(minimap_player);
                         }
                     }
-                    tDd.fillRect(g, mapX + j * mapW, mapY + i2 * mapW, mapW, mapW);
+                    tDd.fillRect(g, mapX + j * cellSize, mapY + i * cellSize, cellSize, cellSize);
                 }
             }
         }
@@ -3991,30 +3990,30 @@ public class Dangeon : commonMain
     public bool makeTarget(MapChara mc)
     {
         int i, j;
-        int[][] map = this.buttle_targetMap;
+        int[][] targetMap = this.buttle_targetMap;
         Vector v = new Vector();
 
-        if (map != null)
+        if (targetMap != null)
         {
-            for (i = 0; i < map.Length; i++)
+            for (i = 0; i < targetMap.Length; i++)
             {
                 // Scanning starts at 1 because slot 0 is always null; only the first character
                 // matched per cell is taken.
                 for (j = 1; j < mapChara.Length; j++)
                 {
-                    MapChara hoge = mapChara[j];
-                    if (hoge != null)
+                    MapChara chara = mapChara[j];
+                    if (chara != null)
                     {
-                        if (mc.type == MapChara.T_PLAYER && hoge.mapX == map[i][0]
-                            && hoge.mapY == map[i][1])
+                        if (mc.type == MapChara.T_PLAYER && chara.mapX == targetMap[i][0]
+                            && chara.mapY == targetMap[i][1])
                         {
-                            v.addElement(hoge);
+                            v.addElement(chara);
                             break;
                         }
-                        else if (hoge.type == MapChara.T_PLAYER && hoge.mapX == map[i][0]
-                            && hoge.mapY == map[i][1])
+                        else if (chara.type == MapChara.T_PLAYER && chara.mapX == targetMap[i][0]
+                            && chara.mapY == targetMap[i][1])
                         {
-                            v.addElement(hoge);
+                            v.addElement(chara);
                             break;
                         }
                     }
@@ -5096,8 +5095,8 @@ public class Dangeon : commonMain
             {
                 mes("カギ付き階段だ！");
                 mes(l.getItemS(steps_key, 1) + "Lv" + steps_key.lv + "を使う？");
-                string[] no = { "はい", "いいえ" };
-                info(no);
+                string[] options = { "はい", "いいえ" };
+                info(options);
                 steps_s++;
             }
             else if (steps_s == 3)
@@ -5120,8 +5119,8 @@ public class Dangeon : commonMain
             {
                 faceHappy();
                 mes("次の階層に進む？");
-                string[] no = { "進む", "ホームに戻る" };
-                info(no);
+                string[] options = { "進む", "ホームに戻る" };
+                info(options);
                 steps_s++;
             }
             else if (steps_s == 11)
@@ -5204,8 +5203,8 @@ public class Dangeon : commonMain
             {
                 mes("丸いくぼみにオーブをはめれそうだ。");
                 mes(l.getItemS(orb_item, 1) + "Lv" + orb_item.lv + "を使う？");
-                string[] no = { "はい", "いいえ" };
-                info(no);
+                string[] options = { "はい", "いいえ" };
+                info(options);
                 orb_s++;
             }
             else if (orb_s == 21)

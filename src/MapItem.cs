@@ -91,10 +91,10 @@ public class MapItem
 			img_index = 7;
 		}
 	}
-	public void makeItem(int idd,Image img)
+	public void makeItem(int id,Image img)
 	{
 		this.img = img;
-		item = new Item(gd,idd,1);
+		item = new Item(gd,id,1);
 		int lv = l.getItem(item,5);
 		if(lv < gd.dangeonF ) item.lv = gd.getItemLvF(gd.dangeonF) - gd.getItemLvF(lv);
 		if(item.lv == 0) item.lv = 1;
