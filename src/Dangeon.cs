@@ -2351,7 +2351,7 @@ public class Dangeon : commonMain
                 for (i = 0; i < this.l.item.Length; i++)
                 {
 
-                    if (tCw.parse(l.item[i][10]) == 4 && tCw.parse(l.item[i][11]) == 200)
+                    if (tCw.parse(l.item[i][10]) == Item.G_ALCHEMY && tCw.parse(l.item[i][11]) == 200)
                     {
                         if (tCw.kakuritu(50))
                         {
@@ -2395,8 +2395,8 @@ public class Dangeon : commonMain
             }
             if (tCw.parse(l.item[i][5]) > 0 && tCw.parse(l.item[i][5]) <= dn10)
             {
-                if (mode == 0 && tCw.parse(l.item[i][10]) != 4
-                    || mode == 1 && tCw.parse(l.item[i][10]) == 4)
+                if (mode == 0 && tCw.parse(l.item[i][10]) != Item.G_ALCHEMY
+                    || mode == 1 && tCw.parse(l.item[i][10]) == Item.G_ALCHEMY)
                 {
                     bool ok = false;
                     int per = 35;

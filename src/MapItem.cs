@@ -71,7 +71,7 @@ public class MapItem
 		
 		for(int a=0; a<30; a++) {
 			int id = tCw.random(list.Length);
-            if (l.getItem(list[id], 10) != 4 || tCw.kakuritu(10))
+            if (l.getItem(list[id], 10) != Item.G_ALCHEMY || tCw.kakuritu(10))
             {
                 item = list[id];
                 break;
@@ -79,15 +79,15 @@ public class MapItem
 		}
 		if(item == null) item = new Item(gd,1,1);
 
-		if(item.group == 1) {
+		if(item.group == Item.G_EQUIP) {
 			img_index = item.group2;
 		}
-		else if(item.group == 2) {
+		else if(item.group == Item.G_ITEM) {
 			if(item.group2 == 0) img_index = 4;
 			else if(item.group2 == 1) img_index = 5;
 			else if(item.group2 == 6) img_index = 6;
 		}
-		else if(item.group == 4) {
+		else if(item.group == Item.G_ALCHEMY) {
 			img_index = 7;
 		}
 	}
@@ -99,15 +99,15 @@ public class MapItem
 		if(lv < gd.dangeonF ) item.lv = gd.getItemLvF(gd.dangeonF) - gd.getItemLvF(lv);
 		if(item.lv == 0) item.lv = 1;
 
-		if(item.group == 1) {
+		if(item.group == Item.G_EQUIP) {
 			img_index = item.group2;
 		}
-		else if(item.group == 2) {
+		else if(item.group == Item.G_ITEM) {
 			if(item.group2 == 0) img_index = 4;
 			else if(item.group2 == 1) img_index = 5;
 			else if(item.group2 == 6) img_index = 6;
 		}
-		else if(item.group == 4) {
+		else if(item.group == Item.G_ALCHEMY) {
 			img_index = 7;
 		}
 	}
