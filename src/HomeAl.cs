@@ -6,7 +6,7 @@
  * repaints. freeAl or recipeAl must run before scene becomes 3, because task reads the newItem,
  * lvupAl and spAlchemy values that they set.
  */
-using Stores.Drawing;
+using System.Drawing;
 
 /// <summary>
 /// 錬金ハウス

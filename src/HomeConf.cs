@@ -4,7 +4,7 @@
  * three rows. Left and Right change the value on the selected row; the action-bar speed is kept in
  * gd.config_speed between 0 and abSpeedMax.
  */
-using Stores.Drawing;
+using System.Drawing;
 
 /// <summary>
 /// コンフィグハウス

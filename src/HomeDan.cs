@@ -5,7 +5,7 @@
  * the screen, so the caller acts on those values after isEnd turns true. Chosen floors stay in
  * gd.selectF (1 to gd.fMax) and gd.selectF2 (201 to gd.fMax2) between visits.
  */
-using Stores.Drawing;
+using System.Drawing;
 
 /// <summary>
 /// ダンジョン選択
