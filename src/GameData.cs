@@ -460,7 +460,7 @@ public class GameData
 		saveari = 1;
 		Dictionary<string, object> d = toSave(this);
 		d["p"] = toSave(p);
-		w.saveDmobile(My.GameData.getSaveFolderPath() + path, Json.JsonMapper.ToJson(d));
+		w.saveDmobile(My.GameData.getSaveFolderPath() + path, LitJson.JsonMapper.ToJson(d));
 		saveSysData();
 	}
 
@@ -479,7 +479,7 @@ public class GameData
 	// メダルは財布から
 	public void load()
 	{
-		LitJson.JsonData d = Json.JsonMapper.ToObject(w.loadDmobile(My.GameData.getSaveFolderPath() + path));
+		LitJson.JsonData d = LitJson.JsonMapper.ToObject(w.loadDmobile(My.GameData.getSaveFolderPath() + path));
 		fromSave(this, d);
 		fromSave(p, d["p"]);
 		for (int i = 0; i < item.Length; i++)
@@ -546,7 +546,7 @@ public class GameData
 			if (t == typeof(int)) v = (int)d[name];
 			else if (t == typeof(bool)) v = (bool)d[name];
 			else if (t == typeof(string)) v = (string)d[name];
-			else v = d[name] == null ? null : Json.JsonMapper.ToObject(d[name].ToJson(), t);
+			else v = d[name] == null ? null : LitJson.JsonMapper.ToObject(d[name].ToJson(), t);
 			if (fi.FieldType == typeof(Item))
 			{
 				v = fromSave((int[])v);

@@ -104,7 +104,7 @@ public class MyMedal
         {
             medal = 0;
         }
-        string saveStr = Json.JsonMapper.ToJson(this);
+        string saveStr = LitJson.JsonMapper.ToJson(this);
         saveStr = saveStr + "\t" + MyWork.hash(saveStr, getSalt());
         saveStr = w.ango(saveStr, getKey(), get4());
         if (Application.platform == RuntimePlatform.WebGLPlayer)
@@ -161,7 +161,7 @@ public class MyMedal
         
         
 
-        MyMedal se = Json.JsonMapper.ToObject<MyMedal>(kugiri[0]);
+        MyMedal se = LitJson.JsonMapper.ToObject<MyMedal>(kugiri[0]);
         medal = se.medal;
         purchase_num = se.purchase_num;
         money = se.money;

@@ -20,7 +20,7 @@ namespace My
 			MyWork w = new MyWork();
 			if (w.isDFileMobile(getSaveFolderPath() + path))
 			{
-				sd = Json.JsonMapper.ToObject<SaveData>(w.loadDmobile(getSaveFolderPath() + path));
+				sd = LitJson.JsonMapper.ToObject<SaveData>(w.loadDmobile(getSaveFolderPath() + path));
 			}
 			else
 			{
@@ -30,7 +30,7 @@ namespace My
 
 		public void save()
 		{
-			new MyWork().saveDmobile(getSaveFolderPath() + path, Json.JsonMapper.ToJson(sd));
+			new MyWork().saveDmobile(getSaveFolderPath() + path, LitJson.JsonMapper.ToJson(sd));
 		}
 
 		public static string getSaveFolderPath()
