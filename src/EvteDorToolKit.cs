@@ -607,7 +607,7 @@ public class tips_definitionFile{
 	public Image[] img1(String[][] str){
 
 		int i = 0;
-		String sss = "";
+		String path = "";
 
 		/*イメージ*/
 		Image[] img = new Image[str.Length];
@@ -615,12 +615,12 @@ public class tips_definitionFile{
 			// 文字列打変換
 			for(i = 0; i < str.Length; i++){
 				// 整数値打返還
-				sss = str[i][1];
+				path = str[i][1];
 				int num = Integer.parseInt(str[i][0]);
-				img[num] = tDd.load_image(sss);
+				img[num] = tDd.load_image(path);
 				// 終了処理
 				if(img[num] == null){
-					UnityEngine.Debug.Log("img1 イメージ読み込み終了（定義ファイル） " + sss);
+					UnityEngine.Debug.Log("img1 イメージ読み込み終了（定義ファイル） " + path);
 					break;	// 終了
 				}
 			}

@@ -25,9 +25,8 @@ using EvteDor;
 
         public void exe()
         {
-            var w = this.tDw;
             // ボタンの表示
-            w.setSoftLabel(f, "終了", "説明");
+            tDw.setSoftLabel(f, "終了", "説明");
             // Each soft key clears key state and only requests a scene; the switch itself happens
             // on the canvas's next gamesene call.
             if (keys.SOFT1())
