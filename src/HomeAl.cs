@@ -528,8 +528,7 @@ public class HomeAl : HomeSubBase
                 recipeOk = true;
                 for (int j = 0; j < 5; j++)
                 {
-                    int index = recipe.id;
-                    int item_id = l.getItem(index, 12 + j);
+                    int item_id = l.getItem(recipe.id, 12 + j);
                     if (item_id > 0)
                     {
                         int num = gd.getHaveItemNum(item_id);
@@ -798,8 +797,7 @@ public class HomeAl : HomeSubBase
         // Removal happens here, before task runs, while gd.save is only called later in task.
         for (int i = 0; i < sozai.size(); i++)
         {
-            Item removeItem = (Item)sozai.elementAt(i);
-            gd.removeItem(removeItem);
+            gd.removeItem((Item)sozai.elementAt(i));
         }
     }
 
@@ -815,8 +813,7 @@ public class HomeAl : HomeSubBase
         Vector kari = new Vector();
         for (int i = 0; i < 5; i++)
         {
-            int recipe_id = recipe.id;
-            int item = l.getItem(recipe_id, 12 + i);
+            int item = l.getItem(recipe.id, 12 + i);
             if (item > 0)
             {
                 kari.addElement(new Item(gd, item, 1));
@@ -842,8 +839,7 @@ public class HomeAl : HomeSubBase
         for (int i = 0; i < kari.size(); i++)
         {
             Item item = (Item)kari.elementAt(i);
-            Item item2 = gd.getItemSmall(item.id);
-            gd.removeItem(item2);
+            gd.removeItem(gd.getItemSmall(item.id));
         }
     }
 

@@ -155,7 +155,6 @@ public class HomeGatya : HomeSubBase
 	public void draw(){
 		int i, j;
 		string str = "";
-		string[] arg = {"", ""};
 	 	for(i = 0; i < 5; i++){
 			for(j = 0; j < 5; j++){
 				tDd.drawImage(g, img[5], 0+j*48, 0+i*48);

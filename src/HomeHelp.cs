@@ -131,10 +131,9 @@ public class HomeHelp : HomeSubBase
 	
 	
 	public void draw(){
-		int i, j, len;
+		int i, len;
 		string str = "";
 		string body = "";
-		string[] arg = {"", ""};
 		tDd.setColor(g,72,72,72);
 		tDd.fillRect(g, 0, 0, 240, 240);
 		tDd.drawImage(g, img[0], 0+0, 0+2);

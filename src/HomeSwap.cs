@@ -184,7 +184,7 @@ public class HomeSwap : HomeSubBase {
 
 		public void draw()
 		{
-			int i, j, c,x,y; string s=string.Empty;
+			int i, j,x,y; string s=string.Empty;
 			string[] s2 = { string.Empty, string.Empty };
 
 			//背景描画

@@ -190,8 +190,7 @@ public class MenuBookItem : HomeSubBase{
 		
 		Item[] item=null;
 		
-		int item_max=0;
-		item_max=l.item.Length;
+		int item_max=l.item.Length;
 		item=new Item[l.item.Length];
 		for(i=0;i<item.Length;i++){
 			// Each library row gives one Item, built from the integer in the row's first column.
@@ -263,7 +262,7 @@ public class MenuBookItem : HomeSubBase{
 		for(i=0;i<pageMax.Length-1;i++){
 			// A page holds 22 entries. For example, 23 items gives 23/22+1 = 2 pages, while 22
 			// items gives 2 and is then reduced to 1 because it is an exact multiple.
-			pageMax[i]=sort[i].Length/1 / 22 +1;
+			pageMax[i]=sort[i].Length / 22 +1;
 
 			if(sort[i].Length!=0 && sort[i].Length % 22 ==0){
 				pageMax[i]--;

@@ -163,8 +163,7 @@ public class Home : commonMain {
 						book_v.addElement(new Integer(gd.bookEnemy[i][0]));
 					}
 				}
-				Integer enemyID_i=(Integer)book_v.elementAt(tCw.random(book_v.size()));
-				enemyID=enemyID_i.intValue();
+				enemyID=((Integer)book_v.elementAt(tCw.random(book_v.size()))).intValue();
 
 				on_tubu=true;
 			}
@@ -877,8 +876,6 @@ public class Home : commonMain {
 		// アイテムがあったら, 情報表示
 		if (item!=null) {
 			for (int i=0;i<item.Length;i++) {
-				int value=l.getItem(item[i],7);
-
 				info(l.getItemS(item[i],1)+"が調達完了！");
 			}
 		}
