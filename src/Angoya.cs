@@ -40,11 +40,11 @@ public class Angoya : HomeSubBase {
 		l = gd.l;
 		this.cv = cv;
 
-		string[] i = { "home/home_titlewin", "dangeon/menu/item/menu_item_notice" };
-		img = new Image[i.Length];
-		for (int ii = 0; ii < i.Length; ii++)
+		string[] imgName = { "home/home_titlewin", "dangeon/menu/item/menu_item_notice" };
+		img = new Image[imgName.Length];
+		for (int i = 0; i < imgName.Length; i++)
 		{
-			img[ii] = tDd.load_image("img/" + i[ii] + ".gif");
+			img[i] = tDd.load_image("img/" + imgName[i] + ".gif");
 		}
 
 		mgd = GameObject.Find("GameData").GetComponent<My.GameData>();

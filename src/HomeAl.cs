@@ -730,11 +730,11 @@ public class HomeAl : HomeSubBase
         if (sozai.size() >= 2)
         {
             bool same_id = true;
-            Item get_item2 = (Item)sozai.elementAt(0);
+            Item first_item = (Item)sozai.elementAt(0);
             for (int i = 1; i < sozai.size(); i++)
             {
                 Item sozai_item = (Item)sozai.elementAt(i);
-                if (get_item2.id == sozai_item.id)
+                if (first_item.id == sozai_item.id)
                 {
                     continue;
                 }
@@ -754,7 +754,7 @@ public class HomeAl : HomeSubBase
             if (sozai_lv > 0)
             {
                 isRepeat = true;
-                sozai_lv += get_item2.lv;
+                sozai_lv += first_item.lv;
                 if (sozai.size() == 3)
                 {
                     sozai_lv++;
@@ -767,12 +767,12 @@ public class HomeAl : HomeSubBase
                 {
                     sozai_lv += 5;
                 }
-                int item_max = l.getItem(get_item2, 28);
+                int item_max = l.getItem(first_item, 28);
                 if (sozai_lv > item_max)
                 {
                     sozai_lv = item_max;
                 }
-                get_item = new Item(gd, get_item2.id, sozai_lv);
+                get_item = new Item(gd, first_item.id, sozai_lv);
                 lvupAl = true;
             }
         }
@@ -785,10 +785,10 @@ public class HomeAl : HomeSubBase
             }
             else if (gd.getBookAlchemy(get_item.id, 1) >= 1)
             {
-                Item checkAlChecki = checkAlSp(sozai);
-                if (checkAlChecki != null && gd.getBookAlchemy(checkAlChecki.id, 1) == 0)
+                Item sp_item = checkAlSp(sozai);
+                if (sp_item != null && gd.getBookAlchemy(sp_item.id, 1) == 0)
                 {
-                    get_item = checkAlChecki;
+                    get_item = sp_item;
                     spAlchemy = true;
                 }
             }
@@ -813,10 +813,10 @@ public class HomeAl : HomeSubBase
         Vector kari = new Vector();
         for (int i = 0; i < 5; i++)
         {
-            int item = l.getItem(recipe.id, 12 + i);
-            if (item > 0)
+            int item_id = l.getItem(recipe.id, 12 + i);
+            if (item_id > 0)
             {
-                kari.addElement(new Item(gd, item, 1));
+                kari.addElement(new Item(gd, item_id, 1));
             }
         }
         if (gd.getBookAlchemy(recipe.id, 1) >= 1)
@@ -899,16 +899,16 @@ public class HomeAl : HomeSubBase
         int item_count = 0;
         for (int i = 0; i < 5; i++)
         {
-            int item = tCw.parse(l.item[index][12 + i]);
-            if (item == 0)
+            int item_id = tCw.parse(l.item[index][12 + i]);
+            if (item_id == 0)
             {
                 break;
             }
             item_count++;
             for (int j = 0; j < v.size(); j++)
             {
-                Item item2 = (Item)v.elementAt(j);
-                if (item2.id == item)
+                Item sozai_item = (Item)v.elementAt(j);
+                if (sozai_item.id == item_id)
                 {
                     sozai_c++;
                     break;

@@ -65,13 +65,13 @@ public class HomeSwap : HomeSubBase {
 
 			// The loop below prefixes each path with img/ and adds a .gif suffix, so the order of
 			// this list fixes the img slots that draw() uses.
-			string[] i = { "home/home_titlewin", "dangeon/menu/item/menu_item_notice", "home/medal", "dangeon/num6x10" };
-			img = new Image[i.Length];
+			string[] imgName = { "home/home_titlewin", "dangeon/menu/item/menu_item_notice", "home/medal", "dangeon/num6x10" };
+			img = new Image[imgName.Length];
 
 			//画像読み込み
-			for (int ii = 0; ii < i.Length; ii++)
+			for (int i = 0; i < imgName.Length; i++)
 			{
-				img[ii] = tDd.load_image("img/" + i[ii] + ".gif");
+				img[i] = tDd.load_image("img/" + imgName[i] + ".gif");
 			}
             data = loadFile("data/swapData.csv");
 
@@ -184,8 +184,8 @@ public class HomeSwap : HomeSubBase {
 
 		public void draw()
 		{
-			int i, j,x,y; string s=string.Empty;
-			string[] s2 = { string.Empty, string.Empty };
+			int i, stock,x,y; string stock_s=string.Empty;
+			string[] desc = { string.Empty, string.Empty };
 
 			//背景描画
 			tDd.setColor(g,72, 72, 72);
@@ -203,20 +203,20 @@ public class HomeSwap : HomeSubBase {
 
                 // getStock returns -1 for unlimited stock, which is shown with the infinity label
                 // instead of a number.
-                j = getStock(i);
+                stock = getStock(i);
 
-                if (j == -1)
+                if (stock == -1)
                 {
-                    s = "在庫∞";
+                    stock_s = "在庫∞";
                 }
                 else
                 {
-                    s = "在庫" + j;
+                    stock_s = "在庫" + stock;
                 }
 
                 // Rows that are sold out or still locked are drawn grey but can still be selected;
                 // swap() is what refuses them.
-                if (j == 0 || !isOK(i)){
+                if (stock == 0 || !isOK(i)){
                     tDd.setColor(g, 170, 170, 170);
                 }
                 else{
@@ -224,7 +224,7 @@ public class HomeSwap : HomeSubBase {
                 }
 
 				tDd.drawString(g, data[i][0],6, y);
-				tDd.drawString(g, s,198,y);
+				tDd.drawString(g, stock_s,198,y);
 			}
 
 			// The description box is centred horizontally and sits 3 pixels above the bottom of
@@ -237,17 +237,17 @@ public class HomeSwap : HomeSubBase {
             // lines of 19 and 6, and the second line takes all the rest however long it is.
             if (data[select][1].Length > 19)
             {
-                s2[0] = data[select][1].substring(0,19);
-                s2[1] = data[select][1].substring(19);
+                desc[0] = data[select][1].substring(0,19);
+                desc[1] = data[select][1].substring(19);
             }
             else
             {
-                s2[0] = data[select][1];
+                desc[0] = data[select][1];
             }
 
 			tDd.setColor(g, 255, 255, 255);
-			tDd.drawString(g, s2[0], x + 4, y + 12 + 4);
-            tDd.drawString(g, s2[1], x + 4, y + 12 + 4 + 12);
+			tDd.drawString(g, desc[0], x + 4, y + 12 + 4);
+            tDd.drawString(g, desc[1], x + 4, y + 12 + 4 + 12);
 
 			tDd.drawImage(g, img[2], 158, 5);
 			tDd.drawImageNumSpace(g, img[3], gd.medal, 175, 9, 8);
@@ -284,10 +284,10 @@ public class HomeSwap : HomeSubBase {
 		/// </summary>
 		private string[][] loadFile(string path)
 		{
-			string data = ttl.load_txt(path);
-			string[] line = tCw.split(data, "\n");
+			string text = ttl.load_txt(path);
+			string[] line = tCw.split(text, "\n");
 			string[][] a = new string[line.Length][];
-			int in_up = 0;
+			int count = 0;
 
 			for (int i = 0; i < a.Length; i++)
 			{
@@ -299,15 +299,15 @@ public class HomeSwap : HomeSubBase {
 				if (line[i].IndexOf("//") == 0)
 				{ continue; }
 
-				a[in_up] = tCw.split(line[i], ",");
-				in_up++;
+				a[count] = tCw.split(line[i], ",");
+				count++;
 			}
-			string[][] temp = new string[in_up][];
-			for (int i = 0; i < temp.Length; i++)
+			string[][] result = new string[count][];
+			for (int i = 0; i < result.Length; i++)
 			{
-				temp[i] = a[i];
+				result[i] = a[i];
 			}
-			return temp;
+			return result;
 		}
         //在庫取得
         private int getStock(int i)

@@ -281,35 +281,35 @@ public class Menu : HomeSubBase
 				icons[a][1] += (108 - ((int)(32*bai) - 12))/scroll_frame*mk[muki];
 			}
 			else if((muki == 0 && a == 1) ||(muki == 1 && a == icons.Length-2)) {
-				int tmp;
+				int step;
 				if(muki == 0) {
-					tmp = 12/scroll_frame*mk[muki];
+					step = 12/scroll_frame*mk[muki];
 					// When the division truncates to 0 (scroll_frame above 12), a step of 1 keeps
 					// the slot moving.
-					if(tmp == 0) tmp = 1*mk[muki];
+					if(step == 0) step = 1*mk[muki];
 					
 				}
 				else {
-					tmp = (int)(32 - (32*bai - 19))/scroll_frame*mk[muki];
-					if(tmp == 0) tmp = 1*mk[muki];
+					step = (int)(32 - (32*bai - 19))/scroll_frame*mk[muki];
+					if(step == 0) step = 1*mk[muki];
 				}
 
-				icons[a][1] -= tmp;
-				tmp = (32-(int)(32*bai))/2/scroll_frame;
-				if(tmp == 0) tmp = 1;
-				icons[a][2] += tmp;
+				icons[a][1] -= step;
+				step = (32-(int)(32*bai))/2/scroll_frame;
+				if(step == 0) step = 1;
+				icons[a][2] += step;
 				icons[a][3] -= (int)((1-bai)*100)/scroll_frame;
 				icons[a][4] -= (int)((1-bai)*100)/scroll_frame;
 			}
 			else if((muki == 0 && a == icons.Length-1) ||(muki == 1 && a == 0)) {
-				int tmp;
-				tmp = 12/scroll_frame*mk[muki];
-				if(tmp == 0) tmp = 1*mk[muki];
+				int step;
+				step = 12/scroll_frame*mk[muki];
+				if(step == 0) step = 1*mk[muki];
 
-				icons[a][1] -=tmp;
-				tmp = (32-(int)(32*bai))/2/scroll_frame;
-				if(tmp == 0) tmp = 1;
-				icons[a][2] -= tmp;
+				icons[a][1] -=step;
+				step = (32-(int)(32*bai))/2/scroll_frame;
+				if(step == 0) step = 1;
+				icons[a][2] -= step;
 				icons[a][3] += (int)((1-bai)*100)/scroll_frame;
 				icons[a][4] += (int)((1-bai)*100)/scroll_frame;
 			}
