@@ -203,7 +203,7 @@ public class MenuBookItem : HomeSubBase{
 		Item[] item0=new Item[item.Length];
 		j=0;
 		for(i=0;i<item_max;i++){
-			if(item[i]!=null && item[i].group==1){
+			if(item[i]!=null && item[i].group==Item.G_EQUIP){
 				item0[j]=item[i];j++;
 			}
 		}
@@ -217,7 +217,7 @@ public class MenuBookItem : HomeSubBase{
 		Item[] item1=new Item[item.Length];
 		j=0;
 		for(i=0;i<item_max;i++){
-			if(item[i]!=null && item[i].group==2){
+			if(item[i]!=null && item[i].group==Item.G_ITEM){
 				item1[j]=item[i];j++;
 			}
 		}
@@ -230,7 +230,7 @@ public class MenuBookItem : HomeSubBase{
 		Item[] item2=new Item[item.Length];
 		j=0;
 		for(i=0;i<item_max;i++){
-			if(item[i]!=null && item[i].group==3){
+			if(item[i]!=null && item[i].group==Item.G_KEY){
 				item2[j]=item[i];j++;
 			}
 		}
@@ -243,7 +243,7 @@ public class MenuBookItem : HomeSubBase{
 		Item[] item3=new Item[item.Length];
 		j=0;
 		for(i=0;i<item_max;i++){
-			if(item[i]!=null && item[i].group==4){
+			if(item[i]!=null && item[i].group==Item.G_ALCHEMY){
 				item3[j]=item[i];j++;
 			}
 		}
