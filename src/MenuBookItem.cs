@@ -59,7 +59,7 @@ public class MenuBookItem : HomeSubBase{
 	Item[][] sort;
 	
 	/// <summary>
-	/// Auto-sell notice state. startSutoSellEf sets it, and drawAutoSellEf counts it down.
+	/// Auto-sell notice state. startAutoSellEf sets it, and drawAutoSellEf counts it down.
 	/// </summary>
 	bool autoselldraw_on;
 	float autoselldraw_time;
@@ -303,7 +303,7 @@ public class MenuBookItem : HomeSubBase{
 						// saved flag.
 						sort[select_sort][i].autosell_setok=false;//抽出されていたら、autosellは正しく表示できません それを回避する
 						
-						startSutoSellEf(!autosell);
+						startAutoSellEf(!autosell);
 					}
 				}
 			}
@@ -594,7 +594,7 @@ public class MenuBookItem : HomeSubBase{
 	/// <summary>
 	/// The notice text reflects the new state and is shown for 2 seconds.
 	/// </summary>
-	void startSutoSellEf(bool autosellon){
+	void startAutoSellEf(bool autosellon){
 		autoselldraw_on=true;
 		autoselldraw_time=2f;
 		
