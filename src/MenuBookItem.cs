@@ -32,7 +32,7 @@ public class MenuBookItem : HomeSubBase{
     /// <summary>
     /// Stays null until an item is picked in mode 1. It is what getSelectItem returns.
     /// </summary>
-    Item recipe;
+    Item picked_item;
 	
 	Image[] img;
 	Image[] img_num;
@@ -90,7 +90,7 @@ public class MenuBookItem : HomeSubBase{
 	}
 	
 	public Item getSelectItem(){
-		return recipe;
+		return picked_item;
 	}
 	
 	void init(){
@@ -276,8 +276,8 @@ public class MenuBookItem : HomeSubBase{
 	}
 	
 	void key(){
-		// Ends without touching recipe, so in mode 1 getSelectItem returns null unless an item was
-		// picked earlier.
+		// Ends without touching picked_item, so in mode 1 getSelectItem returns null unless an
+		// item was picked earlier.
 		if(k.SOFT1() || k.num1()){
 			end();
 		}
@@ -291,7 +291,7 @@ public class MenuBookItem : HomeSubBase{
 				// Select.
 				if(i<gd.bookItem.Length && i<sort[select_sort].Length && sort[select_sort][i]!=null && gd.getBookItem(sort[select_sort][i].id,1) > 0){
 					if(mode==1){
-						recipe=sort[select_sort][i];
+						picked_item=sort[select_sort][i];
 
 						end();
 					}
