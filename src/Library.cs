@@ -45,7 +45,7 @@ public class Library
             string data = ttl.load_txt(path);
             string[] line = tCw.split(data, "\n");
             string[][] a = new string[line.Length][];
-            int in_up = 0;
+            int count = 0;
 
             for (int i = 0; i < a.Length; i++)
             {
@@ -57,15 +57,15 @@ public class Library
                 if (line[i].indexOf("//") == 0)
                 { continue; }
 
-				a[in_up] =tCw.split(line[i], ",");
-				in_up++;
+				a[count] =tCw.split(line[i], ",");
+				count++;
             }
-            string[][] temp = new string[in_up][];
-            for (int i = 0; i < temp.Length; i++)
+            string[][] result = new string[count][];
+            for (int i = 0; i < result.Length; i++)
             {
-                temp[i] = a[i];
+                result[i] = a[i];
             }
-            return temp;
+            return result;
         }
 
 		/// <summary>
