@@ -132,8 +132,7 @@ public class Story : commonMain {
 				if (a[0].Equals("chara")) {		// キャラクター
 					// Arguments are the name, then a position keyword that StoryChara turns into
 					// x.
-					StoryChara c = new StoryChara(g, b[0], b[1]);
-					sc[scC] = c;
+					sc[scC] = new StoryChara(g, b[0], b[1]);
 					scC++;
 					
 				} else if (a[0].Equals("mes")) {
@@ -152,8 +151,7 @@ public class Story : commonMain {
 					str = b[1];
 					while (true) {
 						if (str.Length > 17) {
-							String str2 = ExtentionMethod.substring(str, i, i + 17);
-							this.mes(str2);
+							this.mes(ExtentionMethod.substring(str, i, i + 17));
 							str = ExtentionMethod.substring(str, i + 17);
 						} else {
 							this.mes(str);
@@ -356,10 +354,7 @@ public class Story : commonMain {
 	}
 	
 	private void mes(String str) {
-		String[] str2 = new String[1];
-		str2[0] = str;
-		
-		mes(str2);
+		mes(new String[]{str});
 	}
 	
 	/// <summary>

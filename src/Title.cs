@@ -150,8 +150,7 @@ public class Title : commonMain {
 		// returns -1. Once the warning is dismissed, the yes/no options open.
 		if (scene == 1) {
 			if(checkInfo() >= 0) {
-				String[] str2 = new String[]{"はい", "いいえ"};
-				info(str2);
+				info(new String[]{"はい", "いいえ"});
 				scene++;
 			}
 		}
@@ -232,9 +231,7 @@ public class Title : commonMain {
 	}
 	
 	private void info(String str) {
-		String[] str2 = new String[]{str};
-		
-		info(str2);
+		info(new String[]{str});
 	}
 	
 	/// <summary>
