@@ -48,11 +48,11 @@ internal class Hukidashi
   public void setHukidashi(string text)
   { //定型
     //スプリットの一行目を格納
-    string[] texts = MyWork.splitNumHankaku(text, 8);
-    this.texts[0] = texts[0];
-    if (texts.Length > 1)
+    string[] lines = MyWork.splitNumHankaku(text, 8);
+    this.texts[0] = lines[0];
+    if (lines.Length > 1)
     {
-      this.texts[1] = texts[1];
+      this.texts[1] = lines[1];
     }
     else
     {

@@ -229,15 +229,15 @@ public class Story : commonMain {
 			} else {
 				// wait flags are cleared inside StoryChara.draw later in the frame, so the story
 				// resumes on the next frame at the earliest.
-				bool flag = false;
+				bool waiting = false;
 				for (i = 0; i < sc.Length; i++) {
 					if (sc[i] != null) {
 						if (sc[i].wait) {
-							flag = true;
+							waiting = true;
 						}
 					}
 				}
-				if (!flag) {
+				if (!waiting) {
 					scene = 1;
 				}
 			}
@@ -417,9 +417,9 @@ public class Story : commonMain {
 			} else {
 				// Types one character per frame increment, so skipped frames type several
 				// characters at once.
-				int fps = Etc.getFrameIncrement();
-				while (fps > 0) {
-					fps--;
+				int steps = Etc.getFrameIncrement();
+				while (steps > 0) {
+					steps--;
 					mesP[mesRow] = mesP[mesRow] + ExtentionMethod.substring(mesStock[mesRow], mesPos, mesPos + 1);
 					mesPos++;
 					

@@ -136,12 +136,12 @@ public class Title : commonMain {
 		} else if (scene == 2) {
 			// Result 0 (yes) starts the game. 1 (no) or 2 (cancelled with Up or Down) returns to
 			// the menu. -1 means the dialog is still open.
-			int temp = checkInfo();
+			int result = checkInfo();
 			
-			if (temp == 0) {
+			if (result == 0) {
 				newgame();
 				return;
-			} else if (temp > 0) {
+			} else if (result > 0) {
 				scene = 0;
 			}
 		}
