@@ -32,25 +32,25 @@ public class tip_AutoMero{
 			int next_x, next_y;
 			// Starting on odd coordinates keeps the two-cell walk on odd cells, so the even cells
 			// between them act as walls.
-			int temp_x = x/2;
-			int temp_y = y/2;
+			int cur_x = x/2;
+			int cur_y = y/2;
 			int[] dx = {0, -2, 0, 2};
 			int[] dy = {2, 0, -2, 0};
 			int[] dx2 = {0, -1, 0, 1};
 			int[] dy2 = {1,0, -1, 0};
-			int per;
+			int dir;
 
-			if (temp_x%2 == 0){
-				temp_x++;
+			if (cur_x%2 == 0){
+				cur_x++;
 			}
-			if (temp_y%2 == 0){
-				temp_y++;
+			if (cur_y%2 == 0){
+				cur_y++;
 			}
 			
 			while(true){
-				per = Mathf.Abs(rand.nextInt()%4);
-				next_x = temp_x + dx[per]; 
-				next_y = temp_y + dy[per]; 
+				dir = Mathf.Abs(rand.nextInt()%4);
+				next_x = cur_x + dx[dir]; 
+				next_y = cur_y + dy[dir]; 
 				// Targets on the outer border are rejected, so the edge rows and columns are never
 				// carved.
 				if (next_x > 0 && next_x < x - 1 && next_y > 0 && next_y < y - 1){
@@ -60,18 +60,18 @@ public class tip_AutoMero{
 						// carved cell on odd coordinates and continues from there.
 						if (Mathf.Abs(rand.nextInt()%1000) == 0){
 							count++;
-							mero[temp_x + dx2[per]][temp_y + dy2[per]] = 1;
+							mero[cur_x + dx2[dir]][cur_y + dy2[dir]] = 1;
 						} else {
 							while(true){
-								temp_x = Mathf.Abs(rand.nextInt()%(x - 2)) + 1;
-								temp_y = Mathf.Abs(rand.nextInt()%(y - 2)) + 1;
-								if (temp_x < (x - 2) && temp_x%2 == 0){
-									temp_x++;
+								cur_x = Mathf.Abs(rand.nextInt()%(x - 2)) + 1;
+								cur_y = Mathf.Abs(rand.nextInt()%(y - 2)) + 1;
+								if (cur_x < (x - 2) && cur_x%2 == 0){
+									cur_x++;
 								}
-								if (temp_y < (y - 2) && temp_y%2 == 0){
-									temp_y++;
+								if (cur_y < (y - 2) && cur_y%2 == 0){
+									cur_y++;
 								}
-								if (mero[temp_x][temp_y] == 1 && temp_x%2 == 1 && temp_y%2 == 1){
+								if (mero[cur_x][cur_y] == 1 && cur_x%2 == 1 && cur_y%2 == 1){
 									break;
 								}
 							}
@@ -79,9 +79,9 @@ public class tip_AutoMero{
 					} else {
 						count += 2;
 						mero[next_x][next_y] = 1;
-						mero[temp_x + dx2[per]][temp_y + dy2[per]] = 1;
-						temp_x = next_x;
-						temp_y = next_y;
+						mero[cur_x + dx2[dir]][cur_y + dy2[dir]] = 1;
+						cur_x = next_x;
+						cur_y = next_y;
 					}
 				}
 				// d is a percentage of all cells. A 21 by 21 grid with d 40 stops once count
@@ -103,47 +103,47 @@ public class tip_AutoMero{
 		int[][] mero;
 
 			int i;
-			int count2 = 0;
+			int count = 0;
 			int next_x, next_y;
-			int temp_x = x/2;
-			int temp_y = y/2;
+			int cur_x = x/2;
+			int cur_y = y/2;
 			int[] dx3;
 			int[] dy3;
-			int per;
+			int dir;
 
-			// dd becomes a total target on top of d. count2 rises on every in-bounds walk step,
+			// dd becomes a total target on top of d. count rises on every in-bounds walk step,
 			// even onto cells already set to 1. Each walk continues while a 0 to 99 roll is below
 			// roomSize.
 			dd += d;
 			mero = make(x, y, d);
-			count2 = 0;
+			count = 0;
 			for (i = 0; i < x; i++){
 				for (int j = 0; j < y; j++){
 					if (mero[i][j] == 1){
-						count2++;
+						count++;
 					}
 				}
 			}
-			temp_x = 0;
-			temp_y = 0;
-			per = 0;
+			cur_x = 0;
+			cur_y = 0;
+			dir = 0;
 			dx3 = new int[] {0, -1, 0, 1};
 			dy3 = new int[] {1, 0, -1, 0};
-			while((count2 * 100) / (x * y) < dd){
+			while((count * 100) / (x * y) < dd){
 				do{
-					temp_x = 1 + Mathf.Abs(rand.nextInt()%(x - 1));
-					temp_y = 1 + Mathf.Abs(rand.nextInt()%(y - 1));
-				} while (mero[temp_x][temp_y] != 1);
+					cur_x = 1 + Mathf.Abs(rand.nextInt()%(x - 1));
+					cur_y = 1 + Mathf.Abs(rand.nextInt()%(y - 1));
+				} while (mero[cur_x][cur_y] != 1);
 				
 				while (Mathf.Abs(rand.nextInt()%100) < roomSize){
-					per = Mathf.Abs(rand.nextInt()%4);
-					next_x = temp_x + dx3[per];
-					next_y = temp_y + dy3[per];
+					dir = Mathf.Abs(rand.nextInt()%4);
+					next_x = cur_x + dx3[dir];
+					next_y = cur_y + dy3[dir];
 					if (next_x > 0 && next_x < x - 1 && next_y > 0 && next_y < y - 1){
 						mero[next_x][next_y] = 1;
-						temp_x = next_x;
-						temp_y = next_y;
-						count2++;
+						cur_x = next_x;
+						cur_y = next_y;
+						count++;
 					}
 				}
 			}
@@ -155,35 +155,35 @@ public class tip_AutoMero{
 			var mero = Etc.newInt(x,y);
 			int count = 0;
 			int next_x, next_y;
-			int temp_x = x / 2;
-			int temp_y = y / 2;
+			int cur_x = x / 2;
+			int cur_y = y / 2;
 			int[] dx = new int[4] { 0, -2, 0, 2 };
 			int[] dy = new int[4] { 2, 0, -2, 0 };
 			int[] dx2 = new int[4] { 0, -1, 0, 1 };
 			int[] dy2 = new int[4] { 1, 0, -1, 0 };
-			int per;
+			int dir;
 
 			while (true) {
-				per = Mathf.Abs(rand.nextInt() % 4);
-				next_x = temp_x + dx[per];
-				next_y = temp_y + dy[per];
+				dir = Mathf.Abs(rand.nextInt() % 4);
+				next_x = cur_x + dx[dir];
+				next_y = cur_y + dy[dir];
 				if (next_x > 0 && next_x < x - 1 && next_y > 0 && next_y < y - 1) {
 					if (mero[next_x][next_y] > 0) {
 						if (Mathf.Abs(rand.nextInt() % 1000) == 0) {
 							count++;
-							mero[temp_x + dx2[per]][temp_y + dy2[per]] = 1;
+							mero[cur_x + dx2[dir]][cur_y + dy2[dir]] = 1;
 						} else {
 							do {
-								temp_x = Mathf.Abs(rand.nextInt() % (x - 2)) + 1;
-								temp_y = Mathf.Abs(rand.nextInt() % (y - 2)) + 1;
-							} while (mero[temp_x][temp_y] != 1);
+								cur_x = Mathf.Abs(rand.nextInt() % (x - 2)) + 1;
+								cur_y = Mathf.Abs(rand.nextInt() % (y - 2)) + 1;
+							} while (mero[cur_x][cur_y] != 1);
 						}
 					} else {
 						count += 2;
 						mero[next_x][next_y] = 1;
-						mero[temp_x + dx2[per]][temp_y + dy2[per]] = 1;
-						temp_x = next_x;
-						temp_y = next_y;
+						mero[cur_x + dx2[dir]][cur_y + dy2[dir]] = 1;
+						cur_x = next_x;
+						cur_y = next_y;
 					}
 				}
 				if (count * 100 / (x * y) >= d) {
