@@ -13,7 +13,7 @@ internal class Hukidashi
 
   My.GameData gd;
   MyWork w;
-  private tips_Doja5_draw tDd = default(tips_Doja5_draw);
+  private tips_Doja5_draw tDd;
   private Graphics g;
 
   public Hukidashi(My.GameData gd, MyWork w, tips_Doja5_draw tdd, Graphics g)

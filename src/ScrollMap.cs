@@ -18,7 +18,7 @@ internal class ScrollMap
 
   private MyWork w;
   private Graphics g;
-  private tips_Doja5_draw tDd = default(tips_Doja5_draw);
+  private tips_Doja5_draw tDd;
 
   Image[] img_sky;
   Image[] img_ground;
