@@ -648,8 +648,6 @@ public class RankingWindow : MonoBehaviour
         int entryNum = rd.entryNum;
         int rank = rd.rank;
         int get_gp = 0;
-        GarageData g = new GarageData();
-        Garage.ItemData gp = new Garage.ItemData();
         if (w.kakuritu(60))
         {
             // ゴールド計算
