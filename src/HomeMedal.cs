@@ -105,9 +105,7 @@ public class HomeMedal : HomeSubBase
 	}
 	
 	public void draw(){
-		int i, j, h;
-		string str = "";
-		string[] arg = {"", ""};
+		int i, h;
 		tDd.setColor(g, 72, 72, 72);
 		tDd.fillRect(g, 0, 0, 240, 240);
 		tDd.drawImage(g, img[0], 0+0, 0+2);
@@ -174,9 +172,8 @@ public class HomeMedal : HomeSubBase
 	}
 
 	private void drawInfo(){
-		int i, j;
+		int i;
 		int h = 0;
-		int w = 0;
 		string[] mes = {""};
 		if(info_s > 0) {
 			if(info_s == 1) {
